@@ -1,0 +1,7 @@
+/// <summary>
+/// Payload type for EventSend; it carries no data itself.
+/// </summary>
+public class EventData
+{
+    public EventData() { }
+}

@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Fades the sprite from opaque to transparent after a delay. By default it then destroys the
+/// object.
+/// </summary>
+[RequireComponent(typeof(SpriteRenderer))]
+public class FadeOverTime : MonoBehaviour
+{
+    private SpriteRenderer sprite;
+
+    public float InitialDelay = 0.1f;
+    public float FadeDelay = 0.3f;
+    public bool DestroyOnDone = true;
+
+    float alpha
+    {
+        get
+        {
+            return sprite.color.a;
+        }
+        set
+        {
+            Color temp = sprite.color;
+            temp.a = value;
+            sprite.color = temp;
+        }
+    }
+    // Use this for initialization
+    void Awake()
+    {
+        sprite = GetComponent<SpriteRenderer>();
+        StartCoroutine(Fader());
+    }
+
+    IEnumerator Fader()
+    {
+        if (InitialDelay > 0)
+            yield return new WaitForSecondsRealtime(InitialDelay);
+
+        // The timer counts down by the fixed timestep once per frame rather than by real frame
+        // time. Example: FadeDelay 0.3 with a 0.02 step takes 15 frames.
+        float timer = FadeDelay;
+        alpha = 1f;
+        while (timer > 0)
+        {
+            // A FadeDelay of zero or less skips the loop entirely.
+            timer -= Time.fixedDeltaTime;
+            float factor = timer / FadeDelay;
+            alpha = Mathf.Lerp(0f, 1f, factor);
+            yield return new WaitForEndOfFrame();
+        }
+        alpha = 0f;
+        if (DestroyOnDone)
+            Destroy(gameObject);
+        yield return null;
+    }
+}

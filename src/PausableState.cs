@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Order -2000 runs Awake before default-order scripts; Start then sets CanPause again.
+/// </summary>
+[DefaultExecutionOrder(-2000)]
+public class PausableState : MonoBehaviour
+{
+    public bool CanPause = false;
+
+    void Start() {
+        if (MenuHelper.Instance) {
+
+            MenuHelper.Instance.CanPause = CanPause;
+        }
+    }
+
+    private void Awake() {
+        if (MenuHelper.Instance) {
+            MenuHelper.Instance.CanPause = CanPause;
+        }
+    }
+
+    private void OnApplicationFocus(bool hasFocus) {
+        if (MenuHelper.Instance && !MenuHelper.Instance.IsPaused())
+            MenuHelper.Instance.Pause();
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component: MenuStackSystem.JumpToMenu sends UpdateMenuPositon to every object that
+/// carries it.
+/// </summary>
+public class RecieveMenuEventsAsChild : MonoBehaviour {
+
+}

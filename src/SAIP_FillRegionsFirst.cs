@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Finds connected empty regions and places the piece that fills a region best, placing directly on
+/// the board instead of queuing commands.
+/// </summary>
+public class SAIP_FillRegionsFirst : ShapeAIPlayer
+{
+	bool[,] available;
+	List<RegionData> regions = new List<RegionData>();
+	public RegionData AddRegion(int x, int y)
+	{
+		var l = new List<Vector2>();
+		CheckCell(l, x, y);
+		
+		int maxY = y, minY = y;
+		int maxX = x, minX = x;
+		int xx, yy;
+		
+		Vector2 vec;
+		
+		for(int i = 0; i < l.Count; i++)
+		{
+			vec = l[i];
+			xx = (int)vec.x;
+			yy = (int)l[i].y;
+			
+			if(yy > maxY) maxY = yy;
+			if(yy < minY) minY = yy;
+			
+			if(xx > maxX) maxX = xx;
+			if(xx < minX) minX = xx;
+		}
+		
+		// The bounds are inclusive max values, but width and height use max minus min, and the
+		// copy loops below use the same exclusive limits.
+		RegionData reg = new RegionData(maxX - minX, maxY - minY);
+		reg.SetOffset(minX, minY);
+		
+		for(int newX = minX; newX < maxX; newX++)
+		{
+			for(int newY = minY; newY < maxY; newY++)
+			{
+				reg.Set(newX - minX, newY - minY, MyBoard.Get(newX, newY).Value);
+			}
+		}
+		
+		return reg;
+	}
+	
+	/// <summary>
+	/// A recursive 4-way flood fill. Cells are marked unavailable before recursing, so each cell is
+	/// visited once. Bounds are checked against width on both axes.
+	/// </summary>
+	public void CheckCell(List<Vector2> reg, int x, int y)
+	{
+		if(x < 0 ||
+		   y < 0 ||
+		   x >= MyBoard.width ||
+		   y >= MyBoard.width)
+		{
+			return;
+		}
+		
+		if(!available[x,y])
+		{
+			return;
+		}
+		
+		reg.Add(new Vector2(x,y));
+		available[x,y] = false;
+		
+		CheckCell(reg, x, y+1);
+		CheckCell(reg, x, y-1);
+		CheckCell(reg, x-1, y);
+		CheckCell(reg, x+1, y);
+	}
+	
+	public override bool Step(bool skipSelection = false)
+	{
+		BoardRep board = MyBoard;
+		// Availability is built as width by width, so the board is treated as square.
+		available = new bool[board.width, board.width];
+		for(int i = 0; i < board.width; i++)
+		{
+			for(int j = 0; j < board.width; j++)
+			{
+				if(board.Get(i,j).Value == 0)
+				{
+					available[i,j] = true;
+				}
+				else
+				{
+					available[i,j] = false;
+				}
+			}
+		}
+		
+		for(int i = 0; i < board.width; i++)
+		{
+			for(int j = 0; j < board.width; j++)
+			{
+				if(available[i,j])
+				{
+					regions.Add(AddRegion(i,j));
+				}
+			}
+		}
+		
+		int bestRegion = -1;
+		int bestItem = 0;
+		int bestRotation = 0;
+		UNUSED.VAR(bestRotation);
+		int bestAtX = 0;
+		int bestAtY = 0;
+		int bestScore = 0;
+		
+		var items = SelectionGridLogic.Instance.GetItems();
+		
+		int currentRegion = 0;
+		foreach(var region in regions)
+		{
+			int emptyCount = 0;
+			for(int x = 0; x < region.width; x++)
+			{
+				for(int y = 0; y < region.height; y++)
+				{
+					if(region.Get(x,y).Value == 0)
+					{
+						emptyCount++;
+					}
+				}
+			}
+			
+			int currentItem = 0;
+			foreach(var item in items)
+			{
+				var rd = item.CopyObject();
+				if(rd.height > region.height || rd.width > region.width)
+				{
+					continue;
+				}
+				
+				int pieceCount = 0;
+				for(int x = 0; x < rd.width; x++)
+				{
+					for(int y = 0; y < rd.height; y++)
+					{
+						if(rd.Get(x,y).Value == 1)
+						{
+							pieceCount++;
+						}
+					}
+				}
+				
+				for(int atX = 0; atX < region.width; atX++)
+				{
+					for(int atY = 0; atY < region.height; atY++)
+					{
+						for(int rot = 0; rot < 4; rot++)
+						{
+							// rot_rd is the same object as rd, so rotations build up across
+							// positions and rot iterations.
+							RegionData rot_rd = rd;
+							rot_rd.Rotate(rot, RotDir.Clockwise);
+							if(region.CheckPlace<RegionData>(rot_rd, atX, atY, false))
+							{
+								int hole = emptyCount - pieceCount;
+								// The score is double the piece's own filled cells plus the empty
+								// cells left in the region.
+								int score = pieceCount * 2 + hole;
+								if(score > bestScore)
+								{
+									bestScore = score;
+									bestItem = currentItem;
+									bestRegion = currentRegion;
+									bestRotation = rot;
+									bestAtX = atX + region.GetOffX();
+									bestAtY = atY + region.GetOffY();
+								}
+							}
+						}
+					}
+				}
+				
+				currentItem++;
+			}
+			
+			currentRegion++;
+		}	
+		
+		if(bestRegion != -1)
+		{
+			board.Place<RegionData>(SelectionGridLogic.Instance.GetItem(bestItem).CopyObject(), bestAtX, bestAtY, true, false);
+		}
+		board.Print(true);
+		
+		return true;
+	}
+}
