@@ -95,7 +95,7 @@ public static class Tween {
     /// The start scale is read when the coroutine first runs, not when it is created, so changes
     /// made in between are animated from.
     /// </summary>
-    public static IEnumerator Scale(Transform transform, Vector3 end, float duration, Easing.EaseFunc ease = null) {
+    public static IEnumerator Scale(this Transform transform, Vector3 end, float duration, Easing.EaseFunc ease = null) {
         if (ease == null) ease = Easing.Linear;
         var startTime = Time.time;
         var endTime = startTime + duration;
@@ -206,7 +206,7 @@ public static class Tween {
         yield break;
     }
 
-    public static IEnumerator Color(SpriteRenderer sprite, Color end, float duration, Easing.EaseFunc ease = null) {
+    public static IEnumerator Color(this SpriteRenderer sprite, Color end, float duration, Easing.EaseFunc ease = null) {
         if (ease == null) ease = Easing.Linear;
         var startTime = Time.time;
         var endTime = startTime + duration;

@@ -1,0 +1,36 @@
+/// <summary>
+/// Easing curve names for the ActionSystem curves (BaseCurve.GetEaseFromEnum); Linear is the
+/// default.
+/// </summary>
+public enum Ease
+{
+    Linear,
+
+    QuadIn,
+    QuadOut,
+    QuadInOut,
+
+    CubicIn,
+    CubicOut,
+    CubicInOut,
+
+    QuarticIn,
+    QuarticOut,
+    QuarticInOut,
+
+    QntIn,
+    QntOut,
+    QntInOut,
+
+    SinIn,
+    SinOut,
+    SinInOut,
+
+    ExpoIn,
+    ExpoOut,
+    ExpoInOut,
+
+    CircIn,
+    CircOut,
+    CircInOut
+}

@@ -1,0 +1,14 @@
+namespace WorldGrids
+{
+    /// <summary>
+    /// Direction a tile delay sweeps across a grid; NONE adds no offset.
+    /// </summary>
+    public enum DelayDir
+    {
+        NONE,
+        UP,
+        DOWN,
+        LEFT,
+        RIGHT
+    }
+}
