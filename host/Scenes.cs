@@ -21,6 +21,13 @@ public static partial class Scenes
     static partial void RegisterGame();
     static partial void RegisterTutorial();
 
+    // Entries of the main menu ("MainMenu" scene): each adds its item to the main menu and builds
+    // the containers and the stack object's components it needs.
+    static partial void AddVersusMenu(MenuStackSystem stack, MenuContainer main);
+    static partial void AddAIMenu(MenuStackSystem stack, MenuContainer main);
+    static partial void AddOnlineMenu(MenuStackSystem stack, MenuContainer main);
+    static partial void AddOptionsMenu(MenuStackSystem stack, MenuContainer main);
+
     static void BuildStart()
     {
         Add<IntroMenu>(Obj("Splash"));
@@ -33,6 +40,24 @@ public static partial class Scenes
         if (parent != null)
             go.transform.SetParent(parent.transform, false);
         return go;
+    }
+
+    /// <summary>A menu container, named as the stack pushes it.</summary>
+    public static MenuContainer Menu(string name, GameObject parent = null)
+    {
+        return Add<MenuContainer>(Obj(name, parent), c => c.MenuName = name);
+    }
+
+    /// <summary>A menu entry; entries run top to bottom by index. Selecting it pushes its value.</summary>
+    public static MenuSelectable Item(MenuContainer menu, string label, string value, int index)
+    {
+        return Add<MenuSelectable>(Obj(label, menu.gameObject), s =>
+        {
+            s.Label = label;
+            s.MenuValue = value;
+            s.SelectableIndex = index;
+            s.MenuContainer = menu.gameObject;
+        });
     }
 
     /// <summary>Adds a component and sets its inspector values.</summary>
