@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Operates pausing menu system. Will be placed on the same GameObject as the MenuStackSystem.
 /// </summary>
-public class GameMenuPausing : MonoBehaviour
+public class GameMenuPausing : SingletonBehavior<GameMenuPausing>
 {
     /// <summary>
     /// Its MenuContainer name is compared with the top of the stack to tell whether the pause menu
@@ -108,6 +109,29 @@ public class GameMenuPausing : MonoBehaviour
     {
         get;
         private set;
+    }
+
+    /// <summary>Set per scene by PausableState.</summary>
+    public bool CanPause
+    {
+        get { return pausable; }
+        set { pausable = value; }
+    }
+
+    public bool IsPaused()
+    {
+        return Paused;
+    }
+
+    public void Pause()
+    {
+        PauseStart();
+        Paused = true;
+    }
+
+    public void LoadScene(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName);
     }
 
 }

@@ -59,7 +59,7 @@ public class MenuScoreInterludeStart : MonoBehaviour
             EventSystem.DispatchEvent(MenusToUpdate[i].Menu, MenuEvents.StartInterlude, new EventData<Score>(input.Value));
         }
 
-        StackMenu stack = StackMenuGlobalRegistry.GetMenuStack("Interlude");
+        MenuStackSystem stack = StackMenuGlobalRegistry.GetMenuStack("Interlude");
         stack.PushCommand("Menu Intermediary 1");
     }
 }

@@ -9,21 +9,21 @@ public class PausableState : MonoBehaviour
     public bool CanPause = false;
 
     void Start() {
-        if (MenuHelper.Instance) {
+        if (GameMenuPausing.Instance) {
 
-            MenuHelper.Instance.CanPause = CanPause;
+            GameMenuPausing.Instance.CanPause = CanPause;
         }
     }
 
     private void Awake() {
-        if (MenuHelper.Instance) {
-            MenuHelper.Instance.CanPause = CanPause;
+        if (GameMenuPausing.Instance) {
+            GameMenuPausing.Instance.CanPause = CanPause;
         }
     }
 
     private void OnApplicationFocus(bool hasFocus) {
-        if (MenuHelper.Instance && !MenuHelper.Instance.IsPaused())
-            MenuHelper.Instance.Pause();
+        if (GameMenuPausing.Instance && !GameMenuPausing.Instance.IsPaused())
+            GameMenuPausing.Instance.Pause();
     }
 
 }

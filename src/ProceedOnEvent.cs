@@ -21,6 +21,6 @@ public class ProceedOnEvent : MonoBehaviour
 		// The int seed is cast to ulong, so a negative value becomes a large positive one, the
 		// same on both peers.
 		GameState.Instance.SetSeed((ulong)NetBroker.Instance.SessionStartSeed);
-		SingletonBehavior<MenuHelper>.Instance.LoadScene(TargetScene);
+		SingletonBehavior<GameMenuPausing>.Instance.LoadScene(TargetScene);
 	}
 }

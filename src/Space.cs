@@ -13,7 +13,7 @@ public class Space : MonoBehaviour
 		// Only spawn the core prefab when nothing tagged Space exists yet.
 		if (check == null) 
 		{
-			Instantiate(Resources.Load<GameObject>( "Prefabs/Core/Space" ));
+			DontDestroyOnLoad(Instantiate(Resources.Load<GameObject>( "Prefabs/Core/Space" )));
 		}
 		CurrentLevel = LevelInformation;
 	}
