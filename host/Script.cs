@@ -53,6 +53,14 @@ public static class Script
             case "show":
                 Console.Write(View.Text());
                 break;
+            case "click":
+                // A UI button by its object path (GameObject.Find), as a mouse click on it.
+                GameObject.Find(string.Join(" ", words.Skip(1))).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Frames(1);
+                break;
+            case "realtime":
+                realtime = words[1] == "on";
+                break;
             case "echo":
                 Console.WriteLine(string.Join(" ", words.Skip(1)));
                 break;
@@ -61,10 +69,19 @@ public static class Script
         }
     }
 
+    // Online, the relay answers in real time: frames then keep to the clock.
+    static bool realtime;
+    static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
     public static void Frames(int count)
     {
         for (int i = 0; i < count && !Engine.Quitting; i++)
+        {
+            double due = clock.Elapsed.TotalSeconds + Engine.Step;
             Engine.Frame();
+            while (realtime && clock.Elapsed.TotalSeconds < due)
+                System.Threading.Thread.Sleep(1);
+        }
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

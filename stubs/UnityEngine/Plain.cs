@@ -326,12 +326,29 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.Events
 {
+    /// <summary>A call wired in the inspector: a method of an object, by name; a clone's points at the clone.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+
     public class UnityEvent
     {
         readonly List<Action> listeners = new List<Action>();
+        public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         public void AddListener(Action call) { listeners.Add(call); }
         public void RemoveListener(Action call) { listeners.Remove(call); }
-        public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+        public void AddPersistentListener(Object target, string methodName) { persistentCalls.Add(new PersistentCall { target = target, methodName = methodName }); }
+
+        public void Invoke()
+        {
+            foreach (PersistentCall c in persistentCalls.ToArray())
+                c.target.GetType().GetMethod(c.methodName).Invoke(c.target, null);
+            foreach (Action a in listeners.ToArray())
+                a();
+        }
     }
 }
 
