@@ -133,8 +133,9 @@ public class BackgroundManager : MonoBehaviour
         }
 
         // The first scene finishes loading before this object subscribes to sceneLoaded in
-        // OnEnable, so its colours are applied here from the path stored before load.
-        if (initialActiveScene != null) {
+        // OnEnable, so its colours are applied here from the path stored before load (while that
+        // scene is still loaded; a manager first built in a later scene gets it from sceneLoaded).
+        if (initialActiveScene != null && SceneManager.GetSceneByPath(initialActiveScene).IsValid()) {
             OnSceneLoad(SceneManager.GetSceneByPath(initialActiveScene), LoadSceneMode.Single);
             initialActiveScene = null;
         }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Easing curve names for the ActionSystem curves (BaseCurve.GetEaseFromEnum); Linear is the
+/// Easing curve names for the ActionSystem curves (Curve.GetEaseFromEnum); Linear is the
 /// default.
 /// </summary>
 public enum Ease

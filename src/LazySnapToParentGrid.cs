@@ -81,10 +81,11 @@ public class LazySnapToParentGrid : MonoBehaviour {
             Grid = WorldGrids.WorldGrid.GetHandle(GridName);
         }
 
-        PartialSnap();
+        PartialSnap(gameObject, Grid, PositionInGrid, SnapPercentage, ScalePercentage, RotationPercentage);
 	}
 
-    private void PartialSnap()
+    // Shared with WorldGrids.WorldGridTileLazy.
+    internal static void PartialSnap(GameObject gameObject, WorldGrids.WorldGridHandle Grid, Vector2 PositionInGrid, float SnapPercentage, float ScalePercentage, float RotationPercentage)
     {
         Vector3 targetPos = Grid.GridToWorld(PositionInGrid);
         Vector3 targetScale = Grid.AnchorScale;

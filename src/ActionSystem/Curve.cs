@@ -7,10 +7,10 @@ using UnityEngine;
 namespace ActionSystem
 {
     [Serializable]
-    public class BaseCurve
+    public class Curve
     {
         //All types
-        public BaseCurve() { }
+        public Curve() { }
 
         /// <summary>
         /// Maps the enum to an easing function taking (currentTime, start, end, duration); an
@@ -58,7 +58,7 @@ namespace ActionSystem
     }
 
     [Serializable]
-    public class SampleCurve<T> : BaseCurve
+    public class SampleCurve<T> : Curve
     {
         public Func<double, T, T, double, T> Sample;
         public SampleCurve(Func<double, T, T, double, T> function)
@@ -68,7 +68,7 @@ namespace ActionSystem
 
         public SampleCurve(Ease ease = Ease.Linear)
         {
-            this.Sample = BaseCurve.GetEaseFromEnum<T>(ease);
+            this.Sample = Curve.GetEaseFromEnum<T>(ease);
         }
     }
 
