@@ -39,9 +39,11 @@ public static partial class Scenes
         Add<BackgroundManager>(gradient.gameObject, m =>
         {
             m.gradientImage = gradient;
+            // The splash loads the main menu as "Game".
             m.sceneDestinations = new[]
             {
-                new BackgroundTransitionDestination { scene = new SceneField("MainMenu"), destination = Dest.MENU_MAIN }
+                new BackgroundTransitionDestination { scene = new SceneField("MainMenu"), destination = Dest.MENU_MAIN },
+                new BackgroundTransitionDestination { scene = new SceneField("Game"), destination = Dest.MENU_MAIN }
             };
             m.colors = System.Array.ConvertAll(BackgroundColors,
                 c => new BackgroundColorData { destination = c.destination, top = c.top, bottom = c.bottom });
