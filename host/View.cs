@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 
 /// <summary>A text view of what the screen would show.</summary>
@@ -18,6 +19,15 @@ public static class View
         }
         foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled))
             s.AppendLine("text " + text.name + ": " + text.text);
+        SoundManager sound = SoundManager.Instance;
+        if (sound != null)
+        {
+            s.AppendLine("sound: music " + sound.MusicVolume + ", effects " + sound.SFXVolume + ", mute " + sound.GlobalMute
+                + string.Concat(sound.GetComponentsInChildren<AudioSource>().Where(a => a.LastOneShot != null).Select(a => ", last " + a.name + " " + a.LastOneShot.name)));
+            foreach (AudioMixer mixer in new[] { sound.MusicControl, sound.SFXControl, sound.UIControl }.Where(g => g != null).Select(g => g.audioMixer).Distinct())
+                s.AppendLine("mixer " + mixer.name + ": " + string.Join(", ", mixer.Values.OrderBy(v => v.Key).Select(v => v.Key + " " + v.Value + " dB")));
+        }
+        s.AppendLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", fullscreen" : ", windowed"));
         return s.ToString();
     }
 }

@@ -66,12 +66,12 @@ public class ButtonDispatchSliderValues : MonoBehaviour
     }
 
     /// <summary>
-    /// Input is read only while this item is the selected one in its container, so sliders that are
-    /// not selected ignore the axis.
+    /// Input is read only while this item is the selected one in its container and that container is
+    /// the top menu of a stack, so sliders that are not selected or not shown ignore the axis.
     /// </summary>
     void Update()
     {
-        if (mc.GetSelected() == selectable)
+        if (mc.GetSelected() == selectable && System.Array.Exists(FindObjectsOfType<MenuStackSystem>(), s => s.Peek() == mc))
             HandleInput();
     }
 }

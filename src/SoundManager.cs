@@ -188,9 +188,9 @@ public class SoundManager : MonoBehaviour {
 
         // -80 dB serves as silence. The mute checks run after the normal writes so they override
         // them within the same frame.
-        if (GlobalMute) UIControl.audioMixer.SetFloat("UIVolume", -80);
+        if (GlobalMute || SFXVolume == 0) UIControl.audioMixer.SetFloat("UIVolume", -80);
         if (GlobalMute || MusicVolume == 0) MusicControl.audioMixer.SetFloat("MusicVolume", -80);
-        if (GlobalMute || SFXVolume == 0) MusicControl.audioMixer.SetFloat("SFXVolume", -80);
+        if (GlobalMute || SFXVolume == 0) SFXControl.audioMixer.SetFloat("SFXVolume", -80);
 
         // Cued attack and lifeline clips play here once per frame, so several cues in one frame
         // collapse into one play per player.

@@ -180,7 +180,18 @@ namespace UnityEngine
         }
 
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+        /// <summary>The display's modes: those of a common 1920x1080 monitor.</summary>
+        public static Resolution[] resolutions
+        {
+            get
+            {
+                int[] modes = { 800, 600, 1024, 768, 1280, 720, 1280, 800, 1280, 1024, 1366, 768, 1600, 900, 1680, 1050, 1920, 1080 };
+                Resolution[] list = new Resolution[modes.Length / 2];
+                for (int i = 0; i < list.Length; i++)
+                    list[i] = new Resolution { width = modes[2 * i], height = modes[2 * i + 1], refreshRate = 60 };
+                return list;
+            }
+        }
     }
 
     /// <summary>Writes and reads the public and [SerializeField] fields of [Serializable] types.</summary>

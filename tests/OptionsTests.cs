@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class OptionsTests
+{
+    [Fact]
+    public void MusicSliderSetsVolumeMixerAndTextOnlyWhileShown()
+    {
+        SoundManager sound = new GameObject("Sound").AddComponent<SoundManager>();
+        Scenes.SetUpSound(sound);
+        Object.DontDestroyOnLoad(sound);
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.MainMenu);
+        Script.Execute("wait 3");
+        StackMenuGlobalRegistry.GetMenuStack("Main").PushCommand(Scenes.OptionsMenu);
+        Script.Execute("tap Menu_Horizontal 1");
+
+        Assert.Equal(6, SoundManager.Instance.MusicVolume);
+        Assert.Equal(-12f, sound.MusicControl.audioMixer.Values["MusicVolume"]);
+        Assert.Equal("60", GameObject.Find("Music Volume").GetComponent<Text>().text);
+        Assert.Equal(sound.SliderChangeClip, sound.transform.Find(AudioLayers.SFX).GetComponent<AudioSource>().LastOneShot);
+
+        Script.Execute("press Back");
+        Script.Execute("tap Menu_Horizontal 1");
+        Assert.Equal("Main Menu", StackMenuGlobalRegistry.GetMenuStack("Main").Peek().MenuName);
+        Assert.Equal(6, SoundManager.Instance.MusicVolume);
+    }
+}
