@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// One row or column of board cells as the AI scores it; holes and damaged are filled in by the
 /// AI players.
@@ -20,4 +22,6 @@ public class SAI_Line
     public int this[int i] { get { return Cells[i]; } }
 
     public int Length() { return Cells.Length; }
+
+    public IEnumerator<int> GetEnumerator() { return ((IEnumerable<int>)Cells).GetEnumerator(); }
 }
