@@ -15,6 +15,7 @@ public static partial class Scenes
     static void BuildMainMenu()
     {
         Add<PausableState>(Obj("Pausable State"), p => p.CanPause = false);
+        AddMenuEffects(Obj("Effects"));
         GameObject stackObject = Obj("Menu Stack");
         MenuStackSystem stack = Add<MenuStackSystem>(stackObject, s =>
         {

@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+public class StartProgramTests
+{
+    /// <summary>Starts the game as the start program does; the script's lines then run one by one.</summary>
+    public static void Boot()
+    {
+        Engine.Quitting = false;
+        Scenes.Register();
+        Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
+    }
+
+    public static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+            Script.Execute(line);
+    }
+
+    static string Selected(MenuStackSystem stack)
+    {
+        return stack.Peek().GetSelected().Label;
+    }
+
+    [Fact]
+    public void SplashMainMenuSubmenuBackAndQuit()
+    {
+        Boot();
+        Run("press Submit", "wait 10");
+        Assert.Equal("Start", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        Run("wait 60", "press Submit", "wait 60");
+        MenuStackSystem stack = StackMenuGlobalRegistry.GetMenuStack("Main");
+        Assert.Equal("Main Menu", stack.Peek().MenuName);
+        string first = Selected(stack);
+        Run("tap Vertical -1");
+        Assert.NotEqual(first, Selected(stack));
+        Run("tap Vertical 1");
+        Assert.Equal(first, Selected(stack));
+
+        while (Selected(stack) != "Options")
+            Run("tap Vertical -1");
+        Run("press Submit", "wait 5");
+        Assert.Equal(Scenes.OptionsMenu, stack.Peek().MenuName);
+        Run("press Back", "wait 5");
+        Assert.Equal("Main Menu", stack.Peek().MenuName);
+
+        while (Selected(stack) != "Quit")
+            Run("tap Vertical -1");
+        Run("press Submit");
+        Assert.True(Engine.Quitting);
+    }
+}
