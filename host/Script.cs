@@ -61,6 +61,10 @@ public static class Script
             case "realtime":
                 realtime = words[1] == "on";
                 break;
+            case "seed":
+                // Seeds the game's piece draws (GameState.SetSeed), for a repeatable match.
+                GameState.Instance.SetSeed(ulong.Parse(words[1]));
+                break;
             case "echo":
                 Console.WriteLine(string.Join(" ", words.Skip(1)));
                 break;

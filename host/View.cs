@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -28,6 +29,21 @@ public static class View
                 s.AppendLine("mixer " + mixer.name + ": " + string.Join(", ", mixer.Values.OrderBy(v => v.Key).Select(v => v.Key + " " + v.Value + " dB")));
         }
         s.AppendLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", fullscreen" : ", windowed"));
+        if (GameState.Instance != null)
+            Game(s);
         return s.ToString();
+    }
+
+    /// <summary>The tray's pieces and each board's cells, top row first, with the player's power.</summary>
+    static void Game(StringBuilder s)
+    {
+        if (SelectionGridLogic.Instance != null)
+            s.AppendLine("tray: " + string.Join(" ", SelectionGridLogic.Instance.GetItems().Cast<SelectionItem>().Select(i => i.GetShape())));
+        for (int p = 0; p < 2; p++)
+        {
+            PowerMeter meter = PlayerManager.Instance.GetPlayerData(p).Meter;
+            s.AppendLine("board p" + (p + 1) + ", power " + (meter == null ? 0f : meter.Power).ToString("0.0", CultureInfo.InvariantCulture) + ":");
+            s.Append(GameState.Instance.GetBoard(p).Region.ToText());
+        }
     }
 }

@@ -197,19 +197,19 @@ public class ScoreManager : MonoBehaviour
         }
         else if(SelectionInfo != null)
         {
-            // Slot i is named after whichever controller type has the numeric value i; a slot that
-            // matches none keeps its previous name.
+            // Slot i is named after the controller on side i (0 left, 1 right); a slot no controller
+            // sits on keeps its previous name.
             for(int i = 0; i < 2; i++) 
             {
-                if( SelectionInfo.Controller1 == (ControllerType)i ) 
+                if( SelectionInfo.Controller1 == (SelectionPosition)i ) 
                 {
                     Match.PlayerName[i] = "Player 1";
                 }
-                else if( SelectionInfo.Controller2 == (ControllerType)i ) 
+                else if( SelectionInfo.Controller2 == (SelectionPosition)i ) 
                 {
                     Match.PlayerName[i] = "Player 2";
                 }
-                else if( SelectionInfo.Keyboard == (ControllerType)i )
+                else if( SelectionInfo.Keyboard == (SelectionPosition)i )
                 {
                     Match.PlayerName[i] = "Keyboard";
                 }
