@@ -99,31 +99,25 @@ public static partial class Scenes
         return sprites;
     }
 
-    /// <summary>The sound manager with its mixer groups, layers and a blank clip in every slot.</summary>
+    /// <summary>
+    /// The sound manager as the menus set it up (SetUpSound), with the snapshots the game moves
+    /// between and a blank clip in every other slot.
+    /// </summary>
     static void AddSound(GameObject go)
     {
-        AudioMixer mixer = new AudioMixer { name = "Mixer" };
         Add<SoundManager>(go, s =>
         {
-            s.MusicControl = new AudioMixerGroup { name = "Music", audioMixer = mixer };
-            s.SFXControl = new AudioMixerGroup { name = "SFX", audioMixer = mixer };
-            s.UIControl = new AudioMixerGroup { name = "UI", audioMixer = mixer };
+            SetUpSound(s);
+            AudioMixer mixer = s.MusicControl.audioMixer;
             s.GameSnapshot = new AudioMixerSnapshot { name = "Game", audioMixer = mixer };
             s.PauseSnapshot = new AudioMixerSnapshot { name = "Pause", audioMixer = mixer };
             s.MenuSnapshot = new AudioMixerSnapshot { name = "Menu", audioMixer = mixer };
             s.MenuOutroSnapshot = new AudioMixerSnapshot { name = "Menu Outro", audioMixer = mixer };
-            foreach (string layer in new[] { AudioLayers.SFX, AudioLayers.UI, AudioLayers.GameMusic, AudioLayers.GameIntroMusic, AudioLayers.MenuMusic })
-                s.SoundLayer.Add(new LayerClip
-                {
-                    name = layer,
-                    clip = new AudioClip { name = layer },
-                    mixerGroup = layer == AudioLayers.UI ? s.UIControl : layer == AudioLayers.SFX ? s.SFXControl : s.MusicControl
-                });
             foreach (FieldInfo f in typeof(SoundManager).GetFields())
             {
-                if (f.FieldType == typeof(AudioClip))
+                if (f.FieldType == typeof(AudioClip) && f.GetValue(s) == null)
                     f.SetValue(s, new AudioClip { name = f.Name });
-                else if (f.FieldType == typeof(AudioClip[]))
+                else if (f.FieldType == typeof(AudioClip[]) && ((AudioClip[])f.GetValue(s)).Length == 0)
                     f.SetValue(s, Array.ConvertAll(new[] { 0, 1, 2 }, i => new AudioClip { name = f.Name + " " + i }));
             }
         });

@@ -73,7 +73,8 @@ public class BoardRep : GridData
     }
 
     /// <summary>
-    /// Value2 is the tray size left in play: cells at or past it in x or y are dead, the rest open.
+    /// Value2 is the tray size left in play: the board empties, then cells at or past it in x or
+    /// y die, all of them anew, as PlayerGrid counts them against the new tray.
     /// </summary>
     void OnNextTray(EventData evt)
     {
@@ -83,9 +84,12 @@ public class BoardRep : GridData
         for (int i = 0; i < width; i++)
             for (int j = 0; j < height; j++)
             {
-                int state = i >= tray.Value2 || j >= tray.Value2 ? -2 : 0;
-                Region.Set(i, j, state);
-                SetTile(i, j, state);
+                Region.Set(i, j, 0);
+                SetTile(i, j, 0);
+                if (i < tray.Value2 && j < tray.Value2)
+                    continue;
+                Region.Set(i, j, -2);
+                SetTile(i, j, -2);
             }
     }
 

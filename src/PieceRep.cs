@@ -8,8 +8,7 @@ public class PieceRep : GridData
 {
     public PieceKind shape;
 
-    // Rows top first, '#' filled; square, so the pivot cell (size/2, size/2) is the same
-    // after any turn.
+    // Rows top first, '#' filled; square, so a turn keeps the size and the pivot cell.
     static readonly Dictionary<PieceKind, string[]> Shapes = new Dictionary<PieceKind, string[]>
     {
         { PieceKind._2_Straight, new[] { "..", "##" } },
@@ -17,7 +16,7 @@ public class PieceRep : GridData
         { PieceKind._3_Straight, new[] { "...", "###", "..." } },
         { PieceKind._3_Corner,   new[] { "#.", "##" } },
 
-        { PieceKind._4_Straight, new[] { "....", "####", "....", "...." } },
+        { PieceKind._4_Straight, new[] { "....", "....", "####", "...." } },
         { PieceKind._4_Square,   new[] { "##", "##" } },
         { PieceKind._4_T,        new[] { ".#.", "###", "..." } },
         { PieceKind._4_S,        new[] { ".##", "##.", "..." } },

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// A grid of cell values and the board rules on it. Cells: -2 dead, -1 marked open, 0 open,
 /// 1 filled, 2 marked filled. A piece put at (x, y) lands its shape cell (i, j) on
-/// (x + i - width/2, y + j - height/2), so (x, y) is the cell under the piece's pivot. BoardRep
+/// (x + i - (width-1)/2, y + j - (height-1)/2): (x, y) is the cell under the cursor, where the
+/// spawners draw that shape cell (the middle one, or left of the middle for even sizes). BoardRep
 /// and PieceRep keep one of these; the AI works on copies.
 /// </summary>
 public class RegionData
@@ -210,8 +211,8 @@ public class RegionData
             {
                 if (shape.cells[i, j] == 0)
                     continue;
-                int bx = x + i - shape.width / 2;
-                int by = y + j - shape.height / 2;
+                int bx = x + i - (shape.width - 1) / 2;
+                int by = y + j - (shape.height - 1) / 2;
                 if (!InBounds(bx, by))
                     return false;
                 if (!isAttack && cells[bx, by] != 0 && cells[bx, by] != -1)
@@ -231,8 +232,8 @@ public class RegionData
         for (int i = 0; i < shape.width; i++)
             for (int j = 0; j < shape.height; j++)
             {
-                int bx = x + i - shape.width / 2;
-                int by = y + j - shape.height / 2;
+                int bx = x + i - (shape.width - 1) / 2;
+                int by = y + j - (shape.height - 1) / 2;
                 if (shape.cells[i, j] == 0 || !InBounds(bx, by))
                     continue;
                 cells[bx, by] = isAttack ? Hit(cells[bx, by]) : Fill(cells[bx, by]);
@@ -279,8 +280,8 @@ public class RegionData
         for (int i = 0; i < shape.width; i++)
             for (int j = 0; j < shape.height; j++)
             {
-                int bx = x + i - shape.width / 2;
-                int by = y + j - shape.height / 2;
+                int bx = x + i - (shape.width - 1) / 2;
+                int by = y + j - (shape.height - 1) / 2;
                 if (shape.cells[i, j] != 0 && InBounds(bx, by) && System.Array.IndexOf(states, cells[bx, by]) >= 0)
                     hits.Add(new Integer2(i, j));
             }
