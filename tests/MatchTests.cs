@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -30,28 +31,25 @@ public class MatchTests : IDisposable
             root = Path.GetDirectoryName(root);
         string[] script = File.ReadAllLines(Path.Combine(root, "host/scripts/match.txt"));
 
-        // The script's menu part claims the sides as these, then loads the game; here the game
-        // part runs from its marker, loaded as the versus menu loads it.
+        // The whole script, from the splash. The core prefab is brought in first, as a Space in
+        // the first scene brings it in.
         Scenes.Register();
-        Engine.Boot(Scenes.GameScene, typeof(EventHandler).Assembly);
-        SelectionSystem.Positions = new[] { SelectionPosition.Center, SelectionPosition.Left, SelectionPosition.Right };
-        SelectionSystem.DispatchInfoOnSession();
-        Script.Execute("wait 29");
-        string[] game = script.SkipWhile(l => l != "# game").ToArray();
-        int rematch = Array.FindIndex(game, l => l.Contains("# Rematch"));
-        foreach (string line in game.Take(rematch))
+        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
+        Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
+        int rematch = Array.FindIndex(script, l => l.Contains("# Rematch"));
+        foreach (string line in script.Take(rematch))
             Script.Execute(line);
 
         Assert.Equal("Results", StackMenuGlobalRegistry.GetMenuStack("Game").Peek().MenuName);
         Assert.Equal("Player 1 Wins!", GameObject.Find("Winner").GetComponent<Text>().text);
         Assert.Equal(1, ScoreManager.Instance.CurrentMatch.Lines[0]);
         // Player 2 is down to the inner 5x5 after its third tray.
-        Assert.Equal(64 - 25, GameState.Instance.GetBoard(1).Find(new System.Collections.Generic.List<int> { -2 }).Count);
+        Assert.Equal(64 - 25, GameState.Instance.GetBoard(1).Find(new List<int> { -2 }).Count);
 
-        foreach (string line in game.Skip(rematch))
+        foreach (string line in script.Skip(rematch))
             Script.Execute(line);
         Assert.Null(StackMenuGlobalRegistry.GetMenuStack("Game").Peek());
-        Assert.Empty(GameState.Instance.GetBoard(1).Find(new System.Collections.Generic.List<int> { -2, -1, 1, 2 }));
+        Assert.Empty(GameState.Instance.GetBoard(1).Find(new List<int> { -2, -1, 1, 2 }));
         Assert.Equal(errors, Debug.ErrorCount);
     }
 }
