@@ -57,7 +57,7 @@ public class RegionData
             cells[x, y] = value;
     }
 
-    public bool InBounds(int x, int y)
+    bool InBounds(int x, int y)
     {
         return x >= 0 && y >= 0 && x < width && y < height;
     }
