@@ -33,6 +33,7 @@ public class MatchTests : IDisposable
 
         // The whole script, from the splash. The core prefab is brought in first, as a Space in
         // the first scene brings it in.
+        Engine.Quitting = false;
         Scenes.Register();
         UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
         Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
