@@ -14,6 +14,7 @@ public static partial class Scenes
     /// <summary>The main menu: a stack that opens "Main Menu" on start; Back pops, Quit quits.</summary>
     static void BuildMainMenu()
     {
+        Add<Space>(Obj("Level"));
         Add<PausableState>(Obj("Pausable State"), p => p.CanPause = false);
         AddMenuEffects(Obj("Effects"));
         GameObject stackObject = Obj("Menu Stack");

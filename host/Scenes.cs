@@ -30,6 +30,7 @@ public static partial class Scenes
 
     static void BuildStart()
     {
+        Add<Space>(Obj("Level"));
         Add<IntroMenu>(Obj("Splash"));
     }
 

@@ -31,12 +31,8 @@ public class MatchTests : IDisposable
             root = Path.GetDirectoryName(root);
         string[] script = File.ReadAllLines(Path.Combine(root, "host/scripts/match.txt"));
 
-        // The whole script, from the splash. The core prefab is brought in first, as a Space in
-        // the first scene brings it in.
-        Engine.Quitting = false;
-        Scenes.Register();
-        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
-        Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
+        // The whole script, from the splash.
+        StartProgramTests.Boot();
         int rematch = Array.FindIndex(script, l => l.Contains("# Rematch"));
         foreach (string line in script.Take(rematch))
             Script.Execute(line);
