@@ -54,10 +54,7 @@ public static partial class Scenes
         Add<NetManager>(Obj("Net Manager", core), n => n.OfflineMode = true);
         Add<NetInputManager>(Obj("Net Input Manager", core));
         Add<Resolver>(Obj("Resolver", core));
-        GameObject input = Obj("Input Manager", core);
-        Add<DevCheats>(input, d => d.enabled = false);
-        SpriteRenderer cheatsOn = Add<SpriteRenderer>(Obj("Cheats On", input));
-        Add<ToggleDevCheats>(input, t => t.OnSprite = cheatsOn);
+        AddInputManager(core);
         return core;
     }
 
@@ -150,6 +147,7 @@ public static partial class Scenes
             PlayerSide(p, grids, tray, hud);
         }
         BoardVisual();
+        AddAIProfiles(null);
     }
 
     /// <summary>A player's board: the grid anchor, its 64 tiles and the camera shaker they use.</summary>
@@ -288,6 +286,7 @@ public static partial class Scenes
             c.PlacingCursor = placing;
             c.AttackCursor = attack;
         });
+        AddAI(controllerObj, p);
 
         GameObject logic = Obj(name + " Board Logic");
         Add<PlayerGrid>(logic, g => g.PlayerIndex = p);
@@ -497,7 +496,7 @@ public static partial class Scenes
     static void Slide(MenuContainer menu, MenuStackSystem stack, string label, SelectionController device, string axis, int index)
     {
         MenuSelectable item = Item(menu, label, "", index);
-        Add<SelectionSlide>(item.gameObject, s =>
+        SelectionSlide slide = Add<SelectionSlide>(item.gameObject, s =>
         {
             s.InputNames = new[] { axis };
             s.ControlType = device;
@@ -507,5 +506,7 @@ public static partial class Scenes
             s.CenterXPosition = 0f;
             s.Velocity = 10f;
         });
+        if (device == SelectionController.Keyboard)
+            AddKeyboardCheat(slide);
     }
 }

@@ -29,6 +29,10 @@ public static class View
                 s.AppendLine("mixer " + mixer.name + ": " + string.Join(", ", mixer.Values.OrderBy(v => v.Key).Select(v => v.Key + " " + v.Value + " dB")));
         }
         s.AppendLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? ", fullscreen" : ", windowed"));
+        if (ToggleDevCheats.Instance != null)
+            s.AppendLine("cheats: " + (ToggleDevCheats.Instance.OnSprite.enabled ? "on" : "off"));
+        foreach (ToggleKeyboardCheat k in Object.FindObjectsOfType<ToggleKeyboardCheat>())
+            s.AppendLine("keyboard slide: " + (k.slideLogic.enabled ? "on" : "off"));
         if (GameState.Instance != null)
             Game(s);
         return s.ToString();

@@ -319,8 +319,8 @@ public class AIInput : PausableBehavior
         if(Target == State.Place && thisFrameMove.magnitude > 0.0f)
         {
             // When the distance left shrinks by less than 0.01 per frame for over a second, the
-            // placement is given up and a new one is asked for. lastDirMag starts at 100 so the
-            // first frame always counts as moving.
+            // placement is given up and a new one is asked for, from the tray when no piece is held.
+            // lastDirMag starts at 100 so the first frame always counts as moving.
             if(lastDirMag - thisFrameMove.magnitude < .01f)
             {
                 if(unmovedTime == -1)
@@ -331,7 +331,7 @@ public class AIInput : PausableBehavior
                 {
                     Target = State.NewPlacement;
                     SelectOnArrival = false;
-                    AIPlayer.Placement();
+                    AIPlayer.Placement(GetPR() == null);
                     lastDirMag = 100;
                     unmovedTime = -1;
                     return;

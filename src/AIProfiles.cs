@@ -9,10 +9,10 @@ public static class AIProfiles
     {
         return new ShapeAIProfile[]
         {
-            Make(AIDifficulty.Vanilla, false, false, 8, 0, 60, 10, 0.3f, 0.7f),
-            Make(AIDifficulty.Easy,    false, false, 6, 2, 45, 15, 0.3f, 0.7f),
-            Make(AIDifficulty.Medium,  false, false, 4, 2, 25, 10, 0.6f, 0.9f),
-            Make(AIDifficulty.Hard,    true,  false, 3, 1, 10, 5,  0.85f, 1f),
+            Make(AIDifficulty.Vanilla, false, false, 8, 0, 60, 10, 0.9f, 1f),
+            Make(AIDifficulty.Easy,    false, false, 6, 2, 45, 15, 0.95f, 1f),
+            Make(AIDifficulty.Medium,  true,  false, 4, 2, 25, 10, 0.98f, 1f),
+            Make(AIDifficulty.Hard,    true,  false, 3, 1, 10, 5,  0.99f, 1f),
             Make(AIDifficulty.Inferno, true,  true,  2, 1, 3,  2,  1f, 1f),
         };
     }

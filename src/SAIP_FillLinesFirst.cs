@@ -124,8 +124,10 @@ public class SAIP_FillLinesFirst : ShapeAIPlayer
 				int marginY = attackPiece.height / 3;
 				int atX = rng.Range(marginX, board.width - marginX);
 				int atY = rng.Range(marginY, board.height - marginY);
-				// Tries at most five more random spots. If all fail, the last spot is still sent.
-				for(int tries = 5; !MyBoard.CheckPlace<PieceRep>(attackPiece, atX, atY, true) && tries > 0; tries--)
+				// Tries at most five more random spots for one that fits the opponent's board with its
+				// centre off the dead cells, which the attack cursor cannot reach. If all fail, the
+				// last spot is still sent.
+				for(int tries = 5; (!OppBoard.CheckPlace<PieceRep>(attackPiece, atX, atY, true) || OppBoard.Get(atX, atY) == -2) && tries > 0; tries--)
 				{
 					atX = rng.Range(marginX, board.width - marginX);
 					atY = rng.Range(marginY, board.height - marginY);
