@@ -54,6 +54,7 @@ public static partial class Scenes
         Add<NetManager>(Obj("Net Manager", core), n => n.OfflineMode = true);
         Add<NetInputManager>(Obj("Net Input Manager", core));
         Add<Resolver>(Obj("Resolver", core));
+        AddNetworkCore(Obj("Network", core));
         GameObject input = Obj("Input Manager", core);
         Add<DevCheats>(input, d => d.enabled = false);
         SpriteRenderer cheatsOn = Add<SpriteRenderer>(Obj("Cheats On", input));

@@ -186,6 +186,12 @@ public class GameState : MonoBehaviour
     {
         PieceStoreEvent e = (PieceStoreEvent)evt;
         pieceStore = e.Store;
+        // Online, both peers deal from the session's seed: ProceedOnEvent set it on the lobby's
+        // GameState, which this scene's replaced.
+        if (!NetManager.Instance.OfflineMode)
+        {
+            SetSeed((ulong)NetBroker.Instance.SessionStartSeed);
+        }
     }
 
     void OnPieceStoreRemoved(EventData evt)

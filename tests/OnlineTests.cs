@@ -1,39 +1,96 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
-using SocketIO;
+using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class OnlineTests
+public class OnlineTests : IDisposable
 {
-    [Fact]
-    public void Scratch()
+    public void Dispose()
     {
+        MatchTests.ClearWorld();
+    }
+
+    /// <summary>
+    /// The relay stand-in on a free loopback port; side B is a second start program playing
+    /// host/scripts/online-b.txt, side A plays online-a.txt in here.
+    /// </summary>
+    [Fact]
+    public void TwoProgramsMeetInTheLobbyAndPlayerOnesPieceShowsOnTheOtherSidesPlayerTwo()
+    {
+        MatchTests.ClearWorld();
+        int errors = UnityEngine.Debug.ErrorCount;
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Game.sln")))
             root = Path.GetDirectoryName(root);
-        ProcessStartInfo psi = new ProcessStartInfo("node", "server.js 0") { WorkingDirectory = Path.Combine(root, "stubs/relay"), RedirectStandardOutput = true };
-        using Process relay = Process.Start(psi);
-        string line = relay.StandardOutput.ReadLine();
-        string url = line.Substring(line.IndexOf("http"));
-        new Thread(() => { string l; while ((l = relay.StandardOutput.ReadLine()) != null) Console.WriteLine("relay: " + l); }).Start();
+
+        using Process relay = Process.Start(new ProcessStartInfo("node", "server.js 0")
+        {
+            WorkingDirectory = Path.Combine(root, "stubs/relay"),
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        });
+        Process sideB = null;
+        StringBuilder bOut = new StringBuilder();
         try
         {
-            GameObject go = new GameObject("net");
-            SocketInterface si = go.AddComponent<SocketInterface>();
-            si.domain = url; si.DANGEROUS_Reinit();
-            bool connected = false;
-            string got = null;
-            Engine.Frame();
-            SocketInterface.On("connect", e => { connected = true; SocketInterface.Emit("client-command", new JSONObject("{\"message-type\":\"newClientConnect\"}")); });
-            SocketInterface.On("client-command-verified", e => got = e.data.ToString());
-            for (int i = 0; i < 300 && got == null; i++) { Engine.Frame(); Thread.Sleep(10); }
-            Console.WriteLine(got + " " + SocketInterface.SocketID + " " + SocketInterface.IsConnected);
-            Assert.True(connected);
-            Assert.NotNull(got);
+            string listening = relay.StandardOutput.ReadLine();
+            string url = listening.Substring(listening.IndexOf("http"));
+            Environment.SetEnvironmentVariable("GAME_RELAY", url);
+            ProcessStartInfo b = new ProcessStartInfo("dotnet", "Host.dll " + Path.Combine(root, "host/scripts/online-b.txt"))
+            {
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardOutput = true
+            };
+            b.Environment["GAME_RELAY"] = url;
+            sideB = Process.Start(b);
+            sideB.OutputDataReceived += (s, e) => { lock (bOut) bOut.AppendLine(e.Data); };
+            sideB.BeginOutputReadLine();
+
+            Engine.Quitting = false;
+            Scenes.Register();
+            UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
+            Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
+            string[] script = File.ReadAllLines(Path.Combine(root, "host/scripts/online-a.txt"));
+            int pick = Array.FindIndex(script, l => l.StartsWith("click"));
+            foreach (string line in script.Take(pick))
+                Script.Execute(line);
+            // B's program may take longer to start here than side by side: wait till the list shows it.
+            for (int i = 0; i < 20 && GameObject.Find("Online Menu/Online List/Viewport/Content/Player(Clone)") == null; i++)
+                Script.Execute("seconds 1");
+
+            NetBroker broker = NetBroker.Instance;
+            Assert.NotNull(broker.ClientID);
+            Assert.Equal(2, broker.PlayersOnline);
+            string other = Assert.Single(broker.ConnectedIDs);
+            Assert.NotEqual(broker.ClientID, other);
+
+            foreach (string line in script.Skip(pick))
+                Script.Execute(line);
+            Assert.Equal(Scenes.OnlineGame, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal((ulong)broker.SessionStartSeed, GameState.Instance.GetSeed());
+            string placed = GameState.Instance.GetBoard(0).Region.ToText();
+            Assert.Contains("1", placed);
+
+            Assert.True(sideB.WaitForExit(30000));
+            sideB.WaitForExit();
+            string bLog = bOut.ToString();
+            Assert.Contains("Session [1] joined at [" + broker.SessionStartSeed + "]", bLog);
+            // B's last view ends with its player 2 board: the same cells as A's player 1 board.
+            string bBoard2 = bLog.Substring(bLog.LastIndexOf("board p2"));
+            Assert.Equal(placed.Replace("\r", "").Trim(), string.Join("\n", bBoard2.Replace("\r", "").Split('\n').Skip(1).Take(8)).Trim());
+            Assert.Equal(errors, UnityEngine.Debug.ErrorCount);
         }
-        finally { relay.Kill(); }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_RELAY", null);
+            Script.Execute("realtime off");
+            if (sideB != null && !sideB.HasExited)
+                sideB.Kill(true);
+            relay.Kill(true);
+            sideB?.Dispose();
+        }
     }
 }
