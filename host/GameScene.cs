@@ -422,7 +422,12 @@ public static partial class Scenes
         MenuStackSystem stack = Add<MenuStackSystem>(stackObject, s =>
         {
             s.StackName = "Game";
-            s.Commands = new[] { new TextCommand { Name = "resume", EventToDispatch = MenuEvents.PopMenu } };
+            s.Commands = new[]
+            {
+                new TextCommand { Name = "resume", EventToDispatch = MenuEvents.PopMenu },
+                new TextCommand { Name = "back", EventToDispatch = MenuEvents.PopMenu },
+            };
+            s.EscapePopOmit.Add("Results");
         });
         MenuContainer pause = Menu("Menu Pause");
         Item(pause, "Resume", "resume", 0);

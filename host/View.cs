@@ -45,5 +45,7 @@ public static class View
             s.AppendLine("board p" + (p + 1) + ", power " + (meter == null ? 0f : meter.Power).ToString("0.0", CultureInfo.InvariantCulture) + ":");
             s.Append(GameState.Instance.GetBoard(p).Region.ToText());
         }
+        foreach (PlayerTimer timer in Object.FindObjectsOfType<PlayerTimer>())
+            s.AppendLine("timer p" + (timer.PlayerIndex + 1) + ": " + timer.GetComponentsInChildren<PowerMeterTick>().Count(t => t.Sprite.color.a > 0.99f) + " of " + timer.TickCount + " ticks lit");
     }
 }

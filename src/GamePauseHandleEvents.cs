@@ -17,6 +17,12 @@ public class GamePauseHandleEvents : MonoBehaviour
     /// </summary>
     public float ActiveTimeScale = 1.0f;
 
+    /// <summary>
+    /// The behaviours the pause disabled; resuming enables only these, so those that were off on
+    /// purpose stay off.
+    /// </summary>
+    private List<MonoBehaviour> pausedBehaviours_ = new List<MonoBehaviour>();
+
     // Use this for initialization
     void Start()
     {
@@ -74,6 +80,14 @@ public class GamePauseHandleEvents : MonoBehaviour
 
     private void manglePausables(bool isPaused)
     {
+        if (!isPaused)
+        {
+            foreach (MonoBehaviour component in pausedBehaviours_)
+                if (component != null)
+                    component.enabled = true;
+            pausedBehaviours_.Clear();
+            return;
+        }
 
         // FindObjectsOfTypeAll also returns inactive objects and assets, so membership in the game
         // scene tree is checked below.
@@ -108,9 +122,10 @@ public class GamePauseHandleEvents : MonoBehaviour
                 foreach(MonoBehaviour component in all)
                 {
                     // No UI
-                    if(component.GetType() != typeof(UnityEngine.UI.Image) && component.GetType() != typeof(UnityEngine.UI.Text))
+                    if(isPaused && component.enabled && component.GetType() != typeof(UnityEngine.UI.Image) && component.GetType() != typeof(UnityEngine.UI.Text))
                     {
-                        component.enabled = !isPaused;
+                        component.enabled = false;
+                        pausedBehaviours_.Add(component);
                     }
                 }
             }
