@@ -8,12 +8,9 @@ public class OptionsTests
     [Fact]
     public void MusicSliderSetsVolumeMixerAndTextOnlyWhileShown()
     {
-        SoundManager sound = new GameObject("Sound").AddComponent<SoundManager>();
-        Scenes.SetUpSound(sound);
-        Object.DontDestroyOnLoad(sound);
-        Scenes.Register();
-        SceneManager.LoadScene(Scenes.MainMenu);
-        Script.Execute("wait 3");
+        StartProgramTests.Boot();
+        StartProgramTests.Run("wait 70", "press Submit", "wait 60");
+        SoundManager sound = SoundManager.Instance;
         StackMenuGlobalRegistry.GetMenuStack("Main").PushCommand(Scenes.OptionsMenu);
         Script.Execute("tap Menu_Horizontal 1");
 

@@ -7,7 +7,6 @@ public class PauseTests
     [Fact]
     public void PauseFreezesTheMatchAndPauseOrBackResumesIt()
     {
-        MatchTests.ClearWorld();
         StartProgramTests.Boot();
         StartProgramTests.Run("wait 70", "press Submit", "wait 5", "press Submit", "wait 5",
             "tap p1Horizontal -1", "tap p2Horizontal 1", "wait 20", "press Submit", "seconds 12");

@@ -6,6 +6,7 @@ public class StartProgramTests
     /// <summary>Starts the game as the start program does; the script's lines then run one by one.</summary>
     public static void Boot()
     {
+        MatchTests.ClearWorld();
         Engine.Quitting = false;
         Scenes.Register();
         Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
