@@ -35,6 +35,7 @@ public static partial class Scenes
         MenuContainer main = Menu("Main Menu");
         AddVersusMenu(stack, main);
         AddAIMenu(stack, main);
+        AddTutorialMenu(stack, main);
         AddOnlineMenu(stack, main);
         AddOptionsMenu(stack, main);
         Item(main, "Quit", "quit", 5);

@@ -25,6 +25,7 @@ public static partial class Scenes
     // the containers and the stack object's components it needs.
     static partial void AddVersusMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddAIMenu(MenuStackSystem stack, MenuContainer main);
+    static partial void AddTutorialMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddOnlineMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddOptionsMenu(MenuStackSystem stack, MenuContainer main);
 
