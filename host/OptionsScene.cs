@@ -13,7 +13,7 @@ public static partial class Scenes
     /// </summary>
     static partial void AddOptionsMenu(MenuStackSystem stack, MenuContainer main)
     {
-        Add<PlaySoundOnCommand>(Item(main, "Options", OptionsMenu, 4).gameObject);
+        Item(main, "Options", OptionsMenu, 4);
         MenuContainer options = Menu(OptionsMenu);
         // Every entry's selection reaches the container, which plays the select sound.
         Add<PlaySoundOnCommand>(options.gameObject);

@@ -8,6 +8,7 @@ public class OptionsTests
     [Fact]
     public void MusicSliderSetsVolumeMixerAndTextOnlyWhileShown()
     {
+        Engine.Quitting = false;
         SoundManager sound = new GameObject("Sound").AddComponent<SoundManager>();
         Scenes.SetUpSound(sound);
         Object.DontDestroyOnLoad(sound);
