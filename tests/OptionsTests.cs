@@ -8,17 +8,16 @@ public class OptionsTests
     [Fact]
     public void MusicSliderSetsVolumeMixerAndTextOnlyWhileShown()
     {
+        MatchTests.ClearWorld();
         Engine.Quitting = false;
-        SoundManager sound = new GameObject("Sound").AddComponent<SoundManager>();
-        Scenes.SetUpSound(sound);
-        Object.DontDestroyOnLoad(sound);
         Scenes.Register();
         SceneManager.LoadScene(Scenes.MainMenu);
         Script.Execute("wait 3");
+        SoundManager sound = SoundManager.Instance;
         StackMenuGlobalRegistry.GetMenuStack("Main").PushCommand(Scenes.OptionsMenu);
         Script.Execute("tap Menu_Horizontal 1");
 
-        Assert.Equal(6, SoundManager.Instance.MusicVolume);
+        Assert.Equal(6, sound.MusicVolume);
         Assert.Equal(-12f, sound.MusicControl.audioMixer.Values["MusicVolume"]);
         Assert.Equal("60", GameObject.Find("Music Volume").GetComponent<Text>().text);
         Assert.Equal(sound.SliderChangeClip, sound.transform.Find(AudioLayers.SFX).GetComponent<AudioSource>().LastOneShot);
@@ -26,6 +25,6 @@ public class OptionsTests
         Script.Execute("press Back");
         Script.Execute("tap Menu_Horizontal 1");
         Assert.Equal("Main Menu", StackMenuGlobalRegistry.GetMenuStack("Main").Peek().MenuName);
-        Assert.Equal(6, SoundManager.Instance.MusicVolume);
+        Assert.Equal(6, sound.MusicVolume);
     }
 }
