@@ -33,6 +33,7 @@ public static partial class Scenes
         Add<GameMenuPausing>(stackObject);
 
         MenuContainer main = Menu("Main Menu");
+        Add<PlaySoundOnCommand>(main.gameObject);
         AddVersusMenu(stack, main);
         AddAIMenu(stack, main);
         AddTutorialMenu(stack, main);
