@@ -14,6 +14,7 @@ public static partial class Scenes
     /// <summary>The main menu: a stack that opens "Main Menu" on start; Back pops, Quit quits.</summary>
     static void BuildMainMenu()
     {
+        Add<Space>(Obj("Level"));
         Add<PausableState>(Obj("Pausable State"), p => p.CanPause = false);
         AddMenuEffects(Obj("Effects"));
         GameObject stackObject = Obj("Menu Stack");
@@ -32,8 +33,10 @@ public static partial class Scenes
         Add<GameMenuPausing>(stackObject);
 
         MenuContainer main = Menu("Main Menu");
+        Add<PlaySoundOnCommand>(main.gameObject);
         AddVersusMenu(stack, main);
         AddAIMenu(stack, main);
+        AddTutorialMenu(stack, main);
         AddOnlineMenu(stack, main);
         AddOptionsMenu(stack, main);
         Item(main, "Quit", "quit", 5);
