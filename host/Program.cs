@@ -11,8 +11,6 @@ public static class Program
     {
         Settings.Load(Path.Combine(AppContext.BaseDirectory, "settings.ini"));
         Scenes.Register();
-        // The core prefab first, as a Space in the first scene brings it in: the menus use it (the lobby its network objects).
-        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
         Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
         Script.Run(args.Length > 0 ? File.OpenText(args[0]) : Console.In);
         return 0;

@@ -49,10 +49,7 @@ public class OnlineTests : IDisposable
             sideB.OutputDataReceived += (s, e) => { lock (bOut) bOut.AppendLine(e.Data); };
             sideB.BeginOutputReadLine();
 
-            Engine.Quitting = false;
-            Scenes.Register();
-            UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Core/Space")));
-            Engine.Boot(Scenes.StartScene, typeof(EventHandler).Assembly);
+            StartProgramTests.Boot();
             string[] script = File.ReadAllLines(Path.Combine(root, "host/scripts/online-a.txt"));
             int pick = Array.FindIndex(script, l => l.StartsWith("click"));
             foreach (string line in script.Take(pick))
