@@ -150,6 +150,7 @@ public static partial class Scenes
             PlayerSide(p, grids, tray, hud);
         }
         BoardVisual();
+        AddTutorialObjects(hud, tray);
     }
 
     /// <summary>A player's board: the grid anchor, its 64 tiles and the camera shaker they use.</summary>

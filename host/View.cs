@@ -18,6 +18,13 @@ public static class View
             string selected = top == null || top.MenuItems.Count == 0 ? "" : " > " + top.GetSelected().Label;
             s.AppendLine("menu " + stack.StackName + ": " + (top == null ? "(empty)" : top.MenuName + selected));
         }
+        MenuStateManager slides = Object.FindObjectOfType<MenuStateManager>();
+        if (slides != null)
+        {
+            // The shown slide is the one whose grid its location manager moved into view.
+            MenuLocationManager shown = slides.GetComponentsInChildren<MenuLocationManager>().FirstOrDefault(l => l.transform.parent.Find("Grid").position == l.ActiveLocation);
+            s.AppendLine("tutorial: step " + TutorialLogic.Step + ", slide " + (shown == null ? "(none)" : shown.transform.parent.name));
+        }
         foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled))
             s.AppendLine("text " + text.name + ": " + text.text);
         SoundManager sound = SoundManager.Instance;

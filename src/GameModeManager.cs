@@ -183,7 +183,9 @@ public class GameModeManager : MonoBehaviour
 
     void TutorialOn(EventData evt)
     {
-        Mode = GameMode.Tutorial;
+        // The practice round's intro sends TutorialOn again; the round stays practice.
+        if (Mode != GameMode.TutorialPractice)
+            Mode = GameMode.Tutorial;
         // SetPlayers(1) also dispatches a new side selection, so OnConfigID runs again.
         SetPlayers(1);
     }

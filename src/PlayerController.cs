@@ -176,7 +176,7 @@ public class PlayerController : MonoBehaviour
         if (tutorial)
         {           
             iEvent.StrData = Tutorial.HandleInput(iEvent);
-                if (iEvent == null)
+                if (iEvent.StrData == null)
                 {                   
                     return;
             }
