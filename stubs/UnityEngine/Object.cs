@@ -324,7 +324,13 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
-            set { localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
+            set
+            {
+                // The engine takes a zero quaternion (new Quaternion()) as no turn.
+                if (value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f)
+                    value = Quaternion.identity;
+                localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value;
+            }
         }
 
         public Vector3 eulerAngles
