@@ -54,6 +54,7 @@ public static partial class Scenes
         Add<NetManager>(Obj("Net Manager", core), n => n.OfflineMode = true);
         Add<NetInputManager>(Obj("Net Input Manager", core));
         Add<Resolver>(Obj("Resolver", core));
+        AddNetworkCore(Obj("Network", core));
         AddInputManager(core);
         return core;
     }
@@ -147,6 +148,7 @@ public static partial class Scenes
             PlayerSide(p, grids, tray, hud);
         }
         BoardVisual();
+        AddTutorialObjects(hud, tray);
         AddAIProfiles(null);
     }
 
@@ -421,7 +423,12 @@ public static partial class Scenes
         MenuStackSystem stack = Add<MenuStackSystem>(stackObject, s =>
         {
             s.StackName = "Game";
-            s.Commands = new[] { new TextCommand { Name = "resume", EventToDispatch = MenuEvents.PopMenu } };
+            s.Commands = new[]
+            {
+                new TextCommand { Name = "resume", EventToDispatch = MenuEvents.PopMenu },
+                new TextCommand { Name = "back", EventToDispatch = MenuEvents.PopMenu },
+            };
+            s.EscapePopOmit.Add("Results");
         });
         MenuContainer pause = Menu("Menu Pause");
         Item(pause, "Resume", "resume", 0);

@@ -33,8 +33,10 @@ public static partial class Scenes
         Add<GameMenuPausing>(stackObject);
 
         MenuContainer main = Menu("Main Menu");
+        Add<PlaySoundOnCommand>(main.gameObject);
         AddVersusMenu(stack, main);
         AddAIMenu(stack, main);
+        AddTutorialMenu(stack, main);
         AddOnlineMenu(stack, main);
         AddOptionsMenu(stack, main);
         Item(main, "Quit", "quit", 5);

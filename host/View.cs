@@ -18,6 +18,13 @@ public static class View
             string selected = top == null || top.MenuItems.Count == 0 ? "" : " > " + top.GetSelected().Label;
             s.AppendLine("menu " + stack.StackName + ": " + (top == null ? "(empty)" : top.MenuName + selected));
         }
+        MenuStateManager slides = Object.FindObjectOfType<MenuStateManager>();
+        if (slides != null)
+        {
+            // The shown slide is the one whose grid its location manager moved into view.
+            MenuLocationManager shown = slides.GetComponentsInChildren<MenuLocationManager>().FirstOrDefault(l => l.transform.parent.Find("Grid").position == l.ActiveLocation);
+            s.AppendLine("tutorial: step " + TutorialLogic.Step + ", slide " + (shown == null ? "(none)" : shown.transform.parent.name));
+        }
         foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled))
             s.AppendLine("text " + text.name + ": " + text.text);
         SoundManager sound = SoundManager.Instance;
@@ -49,5 +56,7 @@ public static class View
             s.AppendLine("board p" + (p + 1) + ", power " + (meter == null ? 0f : meter.Power).ToString("0.0", CultureInfo.InvariantCulture) + ":");
             s.Append(GameState.Instance.GetBoard(p).Region.ToText());
         }
+        foreach (PlayerTimer timer in Object.FindObjectsOfType<PlayerTimer>())
+            s.AppendLine("timer p" + (timer.PlayerIndex + 1) + ": " + timer.GetComponentsInChildren<PowerMeterTick>().Count(t => t.Sprite.color.a > 0.99f) + " of " + timer.TickCount + " ticks lit");
     }
 }

@@ -326,7 +326,7 @@ namespace UnityEngine
             get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
             set
             {
-                // Like the engine, a zero quaternion (new Quaternion()) sets no rotation.
+                // The engine takes a zero quaternion (new Quaternion()) as no turn.
                 if (value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f)
                     value = Quaternion.identity;
                 localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value;
