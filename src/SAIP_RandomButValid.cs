@@ -31,6 +31,10 @@ public class SAIP_RandomButValid : ShapeAIPlayer
 		while(!valid)
 		{
 			iterations++;
+			if(iterations > GuessesPerUpdate)
+			{
+				return false;
+			}
 		
 			SelectionItem chosen = null;
 			if(!skipSelection)
@@ -67,24 +71,19 @@ public class SAIP_RandomButValid : ShapeAIPlayer
 			{
 				piece = LastItem;
 			}
-			LastItem = piece.Copy();
-			LastxAt = location_x;
-			LastyAt = location_y;
-			
 			// Without a chosen item nothing is ever tested, so with skipSelection set this loop
 			// only ends through the iteration limit.
 			if(chosen == null)
 				continue;
 			
+			LastItem = piece.Copy();
+			LastxAt = location_x;
+			LastyAt = location_y;
+			
 			if(piece != null)
 			{
 				piece.Rotate(rotations, dir);
 				valid = board.CheckPlace<RegionData>(piece, location_x, location_y, false);
-			}
-			
-			if(iterations > GuessesPerUpdate)
-			{
-				return false;
 			}
 		}
 		

@@ -207,4 +207,23 @@ public class AITests : IDisposable
         Assert.Equal(SAICMD.Drop, drop.Cmd);
         Assert.True(planner.Locked());
     }
+
+    [Fact]
+    public void RandomPlannerPicksAPlacementThatFitsAndGivesUpWithNothingToPlace()
+    {
+        Planner(AIDifficulty.Easy);
+        SAIP_RandomButValid planner = GameObject.Find("P2 Controller").AddComponent<SAIP_RandomButValid>();
+        Assert.False(planner.Step(true));
+        GiveTray(2, PieceKind._5_L);
+
+        List<SAIMsg> move = Plan(planner);
+        Assert.Equal(new[] { SAICMD.Select, SAICMD.Rotate, SAICMD.Place }, move.Select(m => m.Cmd));
+        SAI_Select select = Data<SAI_Select>(move[0]);
+        Assert.Equal((2, PieceKind._5_L), (select.choice, select.attempt));
+        RegionData piece = SelectionGridLogic.Instance.GetItem(2).CopyObject();
+        SAI_Rotate rotate = Data<SAI_Rotate>(move[1]);
+        piece.Rotate(rotate.times, rotate.rot);
+        Pair<int, int> at = Data<SAI_Place>(move[2]).target;
+        Assert.True(GameState.Instance.GetBoard(1).CheckPlace(piece, at.First, at.Second));
+    }
 }
