@@ -155,9 +155,9 @@ public class AIInput : PausableBehavior
             // Reset stuck ai input to default
             StuckTimer.Start();
 
-            // Select and None are left alone when stuck; any other state is cleared by sending
-            // attack and drop and clearing the AI's queue.
-            if(Target != State.Select && Target != State.None)
+            // None is left alone when stuck; any other state is cleared by sending attack and
+            // drop and clearing the AI's queue (a Select can wait on a controller still placing).
+            if(Target != State.None)
             {
                 Debug.Log("Unstucking AI Input from state: " + Target);
                 Attack();
