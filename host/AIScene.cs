@@ -11,7 +11,7 @@ public static partial class Scenes
 
     static partial void AddAIMenu(MenuStackSystem stack, MenuContainer main)
     {
-        Item(main, "Versus AI", "Menu Versus AI", 2);
+        Item(main, "Versus AI", "Menu Versus AI", 1);
         MenuContainer menu = Menu("Menu Versus AI");
         AIStringToDifficulty[] commands = new AIStringToDifficulty[MenuDifficulties.Length];
         for (int i = 0; i < MenuDifficulties.Length; i++)

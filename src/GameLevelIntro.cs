@@ -3,6 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 using Brasaza;
 
+// Starts after the scene's other parts, so the tutorial it turns on finds the AI already started.
+[DefaultExecutionOrder(100)]
 public class GameLevelIntro : MonoBehaviour {
 
 	public string[] TextSteps;

@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    static void AtStep(int step)
+    {
+        Assert.Equal(step, TutorialLogic.Step);
+        Assert.Contains("slide Step" + step + "\n", View.Text().Replace("\r", ""));
+    }
+
+    [Fact]
+    public void StepsFollowThePlayersInputAndSwallowWhatTheyFilter()
+    {
+        TutorialLogic.Step = 0;
+        StartProgramTests.Boot();
+        StartProgramTests.Run("wait 70", "press Submit", "wait 60");
+        MenuStackSystem menu = StackMenuGlobalRegistry.GetMenuStack("Main");
+        while (menu.Peek().GetSelected().Label != "Tutorial")
+            StartProgramTests.Run("tap Vertical -1");
+        StartProgramTests.Run("press Submit", "seconds 3");
+        AtStep(1);
+
+        // Steps 1 to 3 take Select; 4 waits for a block picked from the tray; 5 takes Select.
+        StartProgramTests.Run("press kSelect", "wait 40", "press kSelect", "wait 40", "press kSelect", "wait 40");
+        AtStep(4);
+        StartProgramTests.Run("press kSelect", "wait 60", "press kSelect", "wait 40");
+        AtStep(6);
+        // A turn and a move.
+        StartProgramTests.Run("press kRotateC", "wait 8", "tap kHorizontal -1", "wait 40");
+        AtStep(7);
+
+        // Step 7 swallows Drop: the block stays in hand until it is placed.
+        PlayerController player = PlayerManager.Instance.GetPlayerData(0).Controller;
+        StartProgramTests.Run("press kDrop", "wait 10");
+        Assert.True(player.PlacingCursor.HasSelection());
+        StartProgramTests.Run("press kSelect", "wait 60");
+        Assert.False(player.PlacingCursor.HasSelection());
+        AtStep(9);
+    }
+}
