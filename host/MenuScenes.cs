@@ -16,6 +16,7 @@ public static partial class Scenes
     {
         Add<Space>(Obj("Level"));
         Add<PausableState>(Obj("Pausable State"), p => p.CanPause = false);
+        Add<ResetGameVariables>(Obj("Reset Game Variables"));
         AddMenuEffects(Obj("Effects"));
         GameObject stackObject = Obj("Menu Stack");
         MenuStackSystem stack = Add<MenuStackSystem>(stackObject, s =>
