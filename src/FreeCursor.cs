@@ -220,8 +220,9 @@ public class FreeCursor : MonoBehaviour {
 
 	public void GenerateAttackCursor(int playerIndex) {
 		var player = PlayerManager.Instance.GetPlayerData(playerIndex);
-		// Power level 1 maps to pattern index 0.
-		AttackSize = (int)player.Meter.Power - 1;
+		// Power level 1 maps to pattern index 0; power drained below 1 (a power-down or a tray
+		// change during the attack) keeps the smallest pattern until the meter is depleted.
+		AttackSize = Mathf.Max((int)player.Meter.Power - 1, 0);
 
 		AttackTransform = GenAttack.Create(playerIndex, AttackSize, trayCount);
 		AttackTransform.localPosition += new Vector3(0,0,cursorHeight);
