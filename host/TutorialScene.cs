@@ -76,7 +76,7 @@ public static partial class Scenes
         Lifeline(0, p1Health);
         Lifeline(1, Highlight("p2Health", BoardCentres[1] + new Vector3(4.5f, 0f, 0f)));
 
-        if (!GameModeManager.Instance.InTutorialPractice())
+        if (GameModeManager.Instance == null || !GameModeManager.Instance.InTutorialPractice())
             return;
         GameObject timer = Obj("Practice Timer", hud);
         Add<PracticeTimer>(timer, t =>
