@@ -132,11 +132,6 @@ public class AIInput : PausableBehavior
             return;
         }
 
-        if(!AutoStep)
-        {
-            return;
-        }
-
         if(!GetComponent<PlayerController>().enabled)
         {
             return;
@@ -603,7 +598,8 @@ public class AIInput : PausableBehavior
         StuckTimer.Start();
     }
     /// <summary>
-    /// Drops any held piece and clears pending AI commands so a human can take over.
+    /// Drops any held piece, clears pending AI commands and hands the controller back to the side
+    /// selection's bindings, so a human can take over.
     /// </summary>
     private void TurnOff()
     {
@@ -611,6 +607,18 @@ public class AIInput : PausableBehavior
         AutoStep = false;
         DropPiece();
         AIPlayer.Clear();
+        Target = State.None;
+        StartCoroutine(HandOver());
+    }
+
+    /// <summary>
+    /// The drop goes out under the AI's bindings; a frame later, once it is handled, the controller
+    /// takes the side selection's bindings again.
+    /// </summary>
+    IEnumerator HandOver()
+    {
+        yield return null;
+        pData.Controller.Bindings = GameModeManager.Instance.GetBindings(PlayerIndex);
     }
 
     private void OnAiStep(EventData evt)

@@ -112,6 +112,10 @@ public class AITests : IDisposable
         Assert.False(GameModeManager.Instance.IsAutoplayOn());
         Assert.False(DevCheats.Instance.enabled);
         Assert.Equal(0, GameState.Instance.GetBoard(1).Get(7, 7));
+
+        // After autoplay the controllers answer the devices the side selection gave them again.
+        StartProgramTests.Run("press p1Select", "wait 10");
+        Assert.True(PlayerManager.Instance.GetPlayerData(0).Controller.PlacingCursor.HasSelection());
     }
 
     // ---- Move choice of SAIP_FillLinesFirst, player 2's strategy, in the game scene before it starts ----

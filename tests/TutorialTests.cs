@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +41,19 @@ public class TutorialTests
         StartProgramTests.Run("press kSelect", "wait 60");
         Assert.False(player.PlacingCursor.HasSelection());
         AtStep(9);
+    }
+
+    [Fact]
+    public void ScriptedOpponentAttackMarksPlayerOnesBoardAtStep20()
+    {
+        TutorialLogic.Step = 0;
+        StartProgramTests.Boot();
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.sln")))
+            root = Path.GetDirectoryName(root);
+        foreach (string line in File.ReadLines(Path.Combine(root, "host/scripts/tutorial.txt")).TakeWhile(l => !l.Contains("# step 20")))
+            Script.Execute(line);
+        AtStep(20);
+        Assert.NotEmpty(GameState.Instance.GetBoard(0).Find(new List<int> { -1 }));
     }
 }
