@@ -126,8 +126,9 @@ public class FreeCursor : MonoBehaviour {
 			// Duration is distance divided by NetworkMoveRate, so a zero-distance move divides by
 			// zero; Clamp keeps the lerp factor within 0 to 1.
 			float t = Mathf.Clamp(NetworkMoveClock/NetworkMoveDuration, 0, 1);
+			// The lerp runs in world x and z, the plane MoveDirection moves in; the height stays.
 			Vector2 pos = Vector2.Lerp(NetworkMoveStart, NetworkMoveTarget, t);
-			transform.position = (Vector3)pos;
+			transform.position = new Vector3(pos.x, transform.position.y, pos.y);
 
 			// Local snapping stays suspended until the interpolation reaches its target.
 			if(t == 1f) NetworkMoveFlag = false;
@@ -294,8 +295,13 @@ public class FreeCursor : MonoBehaviour {
 		else
 			moveDir = BoundMovementVector(transform.position, moveDir);
 
+		Integer2 cell = GetGridPosition();
 		transform.position += moveDir;
         LastMoveDir = dir;
+
+		// Input is sent over the network only when the move changes the cell, as GridCursor does.
+		if(cell != GetGridPosition())
+			NetInputManager.Instance.SendInput("cursor", PlayerIndex, new Vector2(GetGridPosition().x, GetGridPosition().y));
 
         MovementGiven = true;
     }
@@ -317,9 +323,10 @@ public class FreeCursor : MonoBehaviour {
         if (DisableInput) return;
 
         NetworkMoveFlag = true;
-        NetworkMoveStart = transform.position;
+        NetworkMoveStart = new Vector2(transform.position.x, transform.position.z);
         NetworkMoveClock = 0f;
-        NetworkMoveTarget = (Vector2)Grid.Handle.GridToWorld(pos);
+        Vector3 target = Grid.Handle.GridToWorld(pos);
+        NetworkMoveTarget = new Vector2(target.x, target.z);
         NetworkMoveDuration = Vector2.Distance(NetworkMoveStart, NetworkMoveTarget) / NetworkMoveRate;
     }
 

@@ -68,16 +68,21 @@ public class OnlineTests : IDisposable
                 Script.Execute(line);
             Assert.Equal(Scenes.OnlineGame, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal((ulong)broker.SessionStartSeed, GameState.Instance.GetSeed());
+            // Both sides placed with the placing cursor moved, and A attacked with the attack cursor moved.
             string placed = GameState.Instance.GetBoard(0).Region.ToText();
+            string attacked = GameState.Instance.GetBoard(1).Region.ToText();
             Assert.Contains("1", placed);
+            Assert.Contains("-1", attacked);
 
             Assert.True(sideB.WaitForExit(30000));
             sideB.WaitForExit();
             string bLog = bOut.ToString();
             Assert.Contains("Session [1] joined at [" + broker.SessionStartSeed + "]", bLog);
-            // B's last view ends with its player 2 board: the same cells as A's player 1 board.
-            string bBoard2 = bLog.Substring(bLog.LastIndexOf("board p2"));
-            Assert.Equal(placed.Replace("\r", "").Trim(), string.Join("\n", bBoard2.Replace("\r", "").Split('\n').Skip(1).Take(8)).Trim());
+            // B's last view ends with its boards: player 2 the same cells as A's player 1 board,
+            // player 1 the same cells as A's player 2 board.
+            Func<string, string> bBoard = name => string.Join("\n", bLog.Substring(bLog.LastIndexOf(name)).Replace("\r", "").Split('\n').Skip(1).Take(8)).Trim();
+            Assert.Equal(placed.Replace("\r", "").Trim(), bBoard("board p2"));
+            Assert.Equal(attacked.Replace("\r", "").Trim(), bBoard("board p1"));
             Assert.Equal(errors, UnityEngine.Debug.ErrorCount);
         }
         finally
