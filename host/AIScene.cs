@@ -20,6 +20,8 @@ public static partial class Scenes
             Item(menu, MenuDifficulties[i].ToString(), command, i);
             commands[i] = new AIStringToDifficulty { FullCommandString = command, AssociatedDifficulty = MenuDifficulties[i] };
         }
+        // Every entry starts a game: the mixer goes to the menu's outro.
+        Add<TriggerSnapshotOnSelect>(menu.gameObject, t => t.Snapshot = SoundManager.Instance.MenuOutroSnapshot);
         Add<MenuDispatchAIEvents>(stack.gameObject, d =>
         {
             d.DifficultyCommands = commands;

@@ -14,7 +14,7 @@ public static partial class Scenes
     static readonly (string label, Dest destination)[] BackgroundTransitions =
     {
         ("HOVER_Versus", Dest.MENU_PVP), ("HOVER_Versus AI", Dest.MENU_PVAI), ("HOVER_Online", Dest.MENU_GAMEMODE),
-        ("HOVER_Options", Dest.MENU_SETTINGS), ("HOVER_Tutorial", Dest.MENU_HOW_TO_PLAY),
+        ("HOVER_Options", Dest.MENU_SETTINGS), ("HOVER_Tutorial", Dest.MENU_HOW_TO_PLAY), ("HOVER_How to Play", Dest.MENU_HOW_TO_PLAY),
         ("HOVER_Credits", Dest.MENU_CREDITS), ("HOVER_Quit", Dest.MENU_QUIT_CONFIRM), ("HOVER_Back", Dest.MENU_MAIN),
         ("Go to PvP Game", Dest.GAME_MAIN), ("game to menu", Dest.MENU_MAIN)
     };

@@ -137,6 +137,8 @@ public static partial class Scenes
             i.StartStep = 4;
             i.CountText = Add<Text>(Obj("Countdown", hud));
         });
+        Add<RoundDisplay>(Add<Text>(Obj("Round", hud)).gameObject);
+        Add<GameSoundLogic>(Obj("Game Sound Logic"));
 
         WorldGridAnchor[] grids = { Board(0), Board(1) };
         SelectionGridLogic tray = Tray();
@@ -148,6 +150,7 @@ public static partial class Scenes
             PlayerSide(p, grids, tray, hud);
         }
         BoardVisual();
+        Meters(GameObject.Find("Robots/Meters"));
         AddTutorialObjects(hud, tray);
         AddAIProfiles(null);
     }
@@ -169,6 +172,14 @@ public static partial class Scenes
         for (int x = 0; x < 8; x++)
             for (int y = 0; y < 8; y++)
                 Tile(p, board, x, y);
+        // The multi-clear text over the board (it leaves the board on Awake and comes back to show).
+        GameObject multiclear = Obj("p" + (p + 1) + " Multiclear", board);
+        Add<MulticlearText>(multiclear, m =>
+        {
+            m.player = p;
+            m.text = Add<Text>(multiclear);
+            m.canvas = Add<Canvas>(multiclear);
+        });
         return anchor;
     }
 
@@ -457,7 +468,13 @@ public static partial class Scenes
         MenuContainer results = Menu("Results");
         Item(results, "Rematch", "rematch", 0);
         Item(results, "Main Menu", "main menu", 1);
-        Text ResultText(string name) { return Add<Text>(Obj(name, results.gameObject)); }
+        // Each text takes its player's colour (MenuSetResultsText sets the player on each push).
+        Text ResultText(string name)
+        {
+            Text text = Add<Text>(Obj(name, results.gameObject));
+            Add<PlayerColoredText>(text.gameObject);
+            return text;
+        }
         Add<MenuSetResultsText>(results.gameObject, r =>
         {
             r.TitleText = ResultText("Winner");
@@ -467,6 +484,14 @@ public static partial class Scenes
             r.P2LinesData = ResultText("P2 Lines");
             r.P2MultiData = ResultText("P2 Multiclears");
             r.P2ScoreData = ResultText("P2 Points");
+            r.P1Color = new[] { r.P1LinesData, r.P1MultiData, r.P1ScoreData };
+            r.P2Color = new[] { r.P2LinesData, r.P2MultiData, r.P2ScoreData };
+        });
+        // 5 s after a board loses, the winner scores 10 a second under 600 s and 5000 for the round.
+        Add<MenuSetScoreText>(results.gameObject, s =>
+        {
+            s.TimeValue = 10;
+            s.RoundWonValue = 5000;
         });
 
         Add<MenuStackSystem>(Obj("Interlude Stack"), s => s.StackName = "Interlude");
@@ -490,6 +515,8 @@ public static partial class Scenes
             v.RedispatchOnSucceed = "start pvp";
             v.StackSystemName = stack.StackName;
         });
+        // Its success starts the music intro (SoundManager.TriggerIntroStart).
+        Add<TriggerMusicIntroOnSelect>(start.gameObject, t => t.SuccessEvent = "start pvp");
         Slide(select, stack, "Keyboard", SelectionController.Keyboard, "kHorizontal", 1);
         Slide(select, stack, "Controller 1", SelectionController.Controller1, "p1Horizontal", 2);
         Slide(select, stack, "Controller 2", SelectionController.Controller2, "p2Horizontal", 3);

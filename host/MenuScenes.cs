@@ -38,8 +38,9 @@ public static partial class Scenes
         AddVersusMenu(stack, main);
         AddAIMenu(stack, main);
         AddTutorialMenu(stack, main);
+        AddHowToPlayMenu(stack, main);
         AddOnlineMenu(stack, main);
         AddOptionsMenu(stack, main);
-        Item(main, "Quit", "quit", 5);
+        Item(main, "Quit", "quit", 6);
     }
 }

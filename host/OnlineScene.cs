@@ -23,7 +23,7 @@ public static partial class Scenes
     static partial void AddOnlineMenu(MenuStackSystem stack, MenuContainer main)
     {
         Engine.RegisterScene(OnlineGame, BuildOnlineGame);
-        Item(main, "Online", "Online Menu", 3);
+        Item(main, "Online", "Online Menu", 4);
         MenuContainer online = Menu("Online Menu");
         Item(online, "Back", "back", 0);
         Add<SetSocketAndInit>(online.gameObject, s => s.CorrectedDomain = Relay());

@@ -13,7 +13,7 @@ public static partial class Scenes
     /// </summary>
     static partial void AddOptionsMenu(MenuStackSystem stack, MenuContainer main)
     {
-        Item(main, "Options", OptionsMenu, 4);
+        Item(main, "Options", OptionsMenu, 5);
         MenuContainer options = Menu(OptionsMenu);
         // Every entry's selection reaches the container, which plays the select sound.
         Add<PlaySoundOnCommand>(options.gameObject);

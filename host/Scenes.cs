@@ -26,6 +26,7 @@ public static partial class Scenes
     static partial void AddVersusMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddAIMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddTutorialMenu(MenuStackSystem stack, MenuContainer main);
+    static partial void AddHowToPlayMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddOnlineMenu(MenuStackSystem stack, MenuContainer main);
     static partial void AddOptionsMenu(MenuStackSystem stack, MenuContainer main);
 

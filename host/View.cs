@@ -25,8 +25,11 @@ public static class View
             MenuLocationManager shown = slides.GetComponentsInChildren<MenuLocationManager>().FirstOrDefault(l => l.transform.parent.Find("Grid").position == l.ActiveLocation);
             s.AppendLine("tutorial: step " + TutorialLogic.Step + ", slide " + (shown == null ? "(none)" : shown.transform.parent.name));
         }
-        foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled))
+        // A text under a hidden canvas is not drawn.
+        foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && (t.GetComponentInParent<Canvas>() == null || t.GetComponentInParent<Canvas>().enabled)))
             s.AppendLine("text " + text.name + ": " + text.text);
+        foreach (UnityEngine.UI.Image image in Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.sprite != null))
+            s.AppendLine("image " + image.name + ": " + image.sprite.name);
         SoundManager sound = SoundManager.Instance;
         if (sound != null)
         {

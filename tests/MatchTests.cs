@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,11 +35,27 @@ public class MatchTests : IDisposable
         // The whole script, from the splash.
         StartProgramTests.Boot();
         int rematch = Array.FindIndex(script, l => l.Contains("# Rematch"));
+        StringBuilder shown = new StringBuilder();
         foreach (string line in script.Take(rematch))
+        {
             Script.Execute(line);
+            if (line.StartsWith("show"))
+                shown.Append(View.Text());
+        }
+        // What show printed as it happened: the multi-clear text and the clear sound after the
+        // line clear, the round, the attacks' mark and destroy sounds.
+        Assert.Contains("text p1 Multiclear: 1", shown.ToString());
+        Assert.Contains("text Round: Bittorio: Round 1", shown.ToString());
+        Assert.Contains("last SFX RandomSingleClearLineClip", shown.ToString());
+        Assert.Contains("last SFX AttackTargetClip", shown.ToString());
+        Assert.Contains("last SFX AttackDestroyClip", shown.ToString());
 
         Assert.Equal("Results", StackMenuGlobalRegistry.GetMenuStack("Game").Peek().MenuName);
         Assert.Equal("Player 1 Wins!", GameObject.Find("Winner").GetComponent<Text>().text);
+        // The winner's total: 50900 for the line and the attacks, then the time bonus (10 a second
+        // under 600 s) and 5000 for the round.
+        int bonus = (int)((600f - ScoreManager.Instance.GetRoundTime()) * 10) + 5000;
+        Assert.Equal(50900 + bonus + " pts", GameObject.Find("Results/P1 Points").GetComponent<Text>().text);
         Assert.Equal(1, ScoreManager.Instance.CurrentMatch.Lines[0]);
         // Player 2 is down to the inner 5x5 after its third tray.
         Assert.Equal(64 - 25, GameState.Instance.GetBoard(1).Find(new List<int> { -2 }).Count);

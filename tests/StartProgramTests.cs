@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartProgramTests
@@ -38,6 +39,15 @@ public class StartProgramTests
         Assert.NotEqual(first, Selected(stack));
         Run("tap Vertical 1");
         Assert.Equal(first, Selected(stack));
+
+        // How to Play, the fourth entry: each of its buttons shows its image and hides the others.
+        Run("tap Vertical -1", "tap Vertical -1", "tap Vertical -1");
+        Assert.Equal("How to Play", Selected(stack));
+        Run("press Submit", "wait 5", "click How to Play/Interface", "click How to Play/Controls");
+        Assert.Equal("How to Play", stack.Peek().MenuName);
+        Assert.False(GameObject.Find("How to Play/Interface/Interface Image").GetComponent<Image>().enabled);
+        Assert.True(GameObject.Find("How to Play/Controls/Controls Image").GetComponent<Image>().enabled);
+        Run("press Back", "wait 5");
 
         while (Selected(stack) != "Options")
             Run("tap Vertical -1");
