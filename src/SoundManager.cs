@@ -272,8 +272,12 @@ public class SoundManager : MonoBehaviour {
         GetLayer(AudioLayers.GameMusic).Play(true);
     }
 
+    /// <summary>
+    /// The game's music intro, started from the menu entry that starts a game.
+    /// </summary>
     public void TriggerIntroStart()
     {
+        PlayOnce(GameIntroClip, AudioLayers.GameIntroMusic);
     }
 
     /// <summary>
