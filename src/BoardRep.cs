@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One player's board (GameState adds one per player). Place applies the rules of RegionData and
 /// tells the game: each changed cell goes to the player's PlayerGrid, then BlockPlaced, LineClear
-/// and RowsCleared for a placement, or Attacked for an attack. A new tray empties the board and
-/// kills the cells outside it.
+/// (Lines 0 when nothing is full) and RowsCleared (when lines are full) for a placement, or
+/// Attacked for an attack. A new tray empties the board and kills the cells outside it.
 /// </summary>
 public class BoardRep : GridData
 {
@@ -62,14 +62,16 @@ public class BoardRep : GridData
         List<int> rows = Region.FullRows();
         List<int> cols = Region.FullCols();
         int lines = rows.Count + cols.Count;
-        if (!clearLines || lines == 0)
+        if (!clearLines)
             return;
 
-        // PlayerGrid empties its own copy of the lines on RowsCleared.
+        // A plain placement sends LineClear with no lines; PlayerGrid empties its own copy of the
+        // lines on RowsCleared.
         Region.ClearLines(rows, cols);
         LineClearEvent clear = new LineClearEvent(PlayerIndex, lines, lines * (lines - 1) / 2);
         EventSystem.DispatchEvent(Game.GameSession, GameEvents.Board.LineClear, clear);
-        EventSystem.DispatchEvent(Game.GameSession, GameEvents.Board.RowsCleared, new PlayerRowsClearedEvent(PlayerIndex, rows, cols, clear.WastedPower));
+        if (lines > 0)
+            EventSystem.DispatchEvent(Game.GameSession, GameEvents.Board.RowsCleared, new PlayerRowsClearedEvent(PlayerIndex, rows, cols, clear.WastedPower));
     }
 
     /// <summary>

@@ -45,7 +45,8 @@ public class BoardRepTests : System.IDisposable
         board.Place(bar, 1, 0, true, false);
         Assert.Equal(new int?[] { 1, 1, 2, 1, 0 }, new[] { board.Get(0, 0), board.Get(1, 0), board.Get(2, 0), board.Get(3, 0), board.Get(4, 0) });
         Assert.False(board.CheckPlace(bar, 2, 0));       // overlaps
-        Assert.IsType<PlayerEvent>(Assert.Single(sent));
+        Assert.Equal(2, sent.Count);                     // BlockPlaced, then LineClear with no lines
+        Assert.Equal(0, Assert.IsType<LineClearEvent>(sent[1]).Lines);
 
         // Row 0 and column 7 fill with one piece: two lines, bonus 1. A dead cell counts as full
         // and stays.

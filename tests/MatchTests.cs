@@ -42,11 +42,13 @@ public class MatchTests : IDisposable
             if (line.StartsWith("show"))
                 shown.Append(View.Text());
         }
-        // What show printed as it happened: the music intro Start began, the multi-clear text and
-        // the clear sound after the line clear, the round, the attacks' mark and destroy sounds.
+        // What show printed as it happened: the music intro Start began, the place sound after a
+        // plain placement, the multi-clear text and the clear sound after the line clear, the
+        // round, the attacks' mark and destroy sounds.
         Assert.Contains("last GameIntroMusic GameIntroClip", shown.ToString());
         Assert.Contains("text p1 Multiclear: 1", shown.ToString());
         Assert.Contains("text Round: Bittorio: Round 1", shown.ToString());
+        Assert.Contains("last SFX RandomPlacePieceClip", shown.ToString());
         Assert.Contains("last SFX RandomSingleClearLineClip", shown.ToString());
         Assert.Contains("last SFX AttackTargetClip", shown.ToString());
         Assert.Contains("last SFX AttackDestroyClip", shown.ToString());

@@ -44,16 +44,26 @@ public class TutorialTests
     }
 
     [Fact]
-    public void ScriptedOpponentAttackMarksPlayerOnesBoardAtStep20()
+    public void ScriptedOpponentAttackAtStep20AndHintSlide23AfterFourPlacements()
     {
         TutorialLogic.Step = 0;
         StartProgramTests.Boot();
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Game.sln")))
             root = Path.GetDirectoryName(root);
-        foreach (string line in File.ReadLines(Path.Combine(root, "host/scripts/tutorial.txt")).TakeWhile(l => !l.Contains("# step 20")))
-            Script.Execute(line);
+        IEnumerator<string> script = File.ReadLines(Path.Combine(root, "host/scripts/tutorial.txt")).GetEnumerator();
+        while (script.MoveNext() && !script.Current.Contains("# step 20"))
+            Script.Execute(script.Current);
         AtStep(20);
         Assert.NotEmpty(GameState.Instance.GetBoard(0).Find(new List<int> { -1 }));
+
+        // Step 22 counts every placement, plain ones too: after four (the AI's reward counts),
+        // before the meter is full, a Select shows slide 23 and the next goes back.
+        while (script.MoveNext() && !script.Current.Contains("# step 23"))
+            Script.Execute(script.Current);
+        AtStep(23);
+        Assert.True(PlayerManager.Instance.GetPlayerData(0).Meter.Power < 8);
+        StartProgramTests.Run("press kSelect", "wait 20");
+        AtStep(22);
     }
 }
