@@ -125,6 +125,8 @@ public static partial class Scenes
 
     static void BuildGame()
     {
+        // The pause finds the game scene's objects under this name; the online game sets its own.
+        StackMenuGlobalRegistry.gameScene_ = GameScene;
         // Nothing tagged "Space" yet: Space brings in the core prefab.
         Add<Space>(Obj("Level"));
         Add<GameState>(Obj("Game State"));

@@ -17,6 +17,8 @@ public static partial class Scenes
         Add<Space>(Obj("Level"));
         Add<PausableState>(Obj("Pausable State"), p => p.CanPause = false);
         Add<ResetGameVariables>(Obj("Reset Game Variables"));
+        // Offline again after an online game: local games deal and read input here.
+        Add<SetNetworkOnlineState>(Obj("Network State"));
         AddMenuEffects(Obj("Effects"));
         GameObject stackObject = Obj("Menu Stack");
         MenuStackSystem stack = Add<MenuStackSystem>(stackObject, s =>

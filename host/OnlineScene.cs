@@ -62,6 +62,7 @@ public static partial class Scenes
         // First, so the channel is online before the piece store starts (it then deals from the session's seed).
         Add<SetNetworkOnlineState>(Obj("Network State"), s => s.OfflineEnabled = false);
         BuildGame();
+        StackMenuGlobalRegistry.gameScene_ = OnlineGame;
         // Only player 1 reads this machine's input; player 2 is driven by the other side's relayed inputs.
         foreach (PlayerInput input in GameObject.Find("Player Inputs").GetComponents<PlayerInput>())
             input.enabled = input.PlayerIndex == 0;

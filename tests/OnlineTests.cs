@@ -15,7 +15,7 @@ public class OnlineTests : IDisposable
 
     /// <summary>
     /// The relay stand-in on a free loopback port; side B is a second start program playing
-    /// host/scripts/online-b.txt, side A plays online-a.txt in here.
+    /// host/scripts/online-b.txt, side A plays online-a.txt in here, then leaves for a local match.
     /// </summary>
     [Fact]
     public void TwoProgramsMeetInTheLobbyAndPlayerOnesPieceShowsOnTheOtherSidesPlayerTwo()
@@ -64,7 +64,8 @@ public class OnlineTests : IDisposable
             string other = Assert.Single(broker.ConnectedIDs);
             Assert.NotEqual(broker.ClientID, other);
 
-            foreach (string line in script.Skip(pick))
+            int leave = Array.FindIndex(script, l => l.Contains("Pause, Main Menu"));
+            foreach (string line in script.Take(leave).Skip(pick))
                 Script.Execute(line);
             Assert.Equal(Scenes.OnlineGame, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal((ulong)broker.SessionStartSeed, GameState.Instance.GetSeed());
@@ -83,6 +84,13 @@ public class OnlineTests : IDisposable
             Func<string, string> bBoard = name => string.Join("\n", bLog.Substring(bLog.LastIndexOf(name)).Replace("\r", "").Split('\n').Skip(1).Take(8)).Trim();
             Assert.Equal(placed.Replace("\r", "").Trim(), bBoard("board p2"));
             Assert.Equal(attacked.Replace("\r", "").Trim(), bBoard("board p1"));
+
+            // A pauses, goes to the main menu and, with the relay gone, plays a local match offline.
+            relay.Kill(true);
+            foreach (string line in script.Skip(leave))
+                Script.Execute(line);
+            Assert.Equal(Scenes.GameScene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Contains("1", GameState.Instance.GetBoard(0).Region.ToText());
             Assert.Equal(errors, UnityEngine.Debug.ErrorCount);
         }
         finally
