@@ -266,7 +266,7 @@ public class SAIP_FillLinesFirst_Slow : ShapeAIPlayer
 		//Main routine.
 		x = board.width*(forx / 4);
 		xhi = board.width*((forx+1) / 4);
-		y = board.width*(fory / 4);
+		y = board.height*(fory / 4);
 		yhi = board.height*((fory+1)/4);
 	
 		SAI_Line[] newlines = new SAI_Line[linedats.Length];

@@ -33,14 +33,13 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 			if(xx < minX) minX = xx;
 		}
 		
-		// The bounds are inclusive max values, but width and height use max minus min, and the
-		// copy loops below use the same exclusive limits.
-		RegionData reg = new RegionData(maxX - minX, maxY - minY);
+		// The bounds are inclusive max values, so width and height are max minus min plus one.
+		RegionData reg = new RegionData(maxX - minX + 1, maxY - minY + 1);
 		reg.SetOffset(minX, minY);
 		
-		for(int newX = minX; newX < maxX; newX++)
+		for(int newX = minX; newX <= maxX; newX++)
 		{
-			for(int newY = minY; newY < maxY; newY++)
+			for(int newY = minY; newY <= maxY; newY++)
 			{
 				reg.Set(newX - minX, newY - minY, MyBoard.Get(newX, newY).Value);
 			}
@@ -97,6 +96,7 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 			}
 		}
 		
+		regions.Clear();
 		for(int i = 0; i < board.width; i++)
 		{
 			for(int j = 0; j < board.width; j++)
@@ -115,6 +115,7 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 		int bestAtX = 0;
 		int bestAtY = 0;
 		int bestScore = 0;
+		RegionData bestPiece = null;
 		
 		var items = SelectionGridLogic.Instance.GetItems();
 		
@@ -136,6 +137,10 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 			int currentItem = 0;
 			foreach(var item in items)
 			{
+				if(!item.HasItem())
+				{
+					continue;
+				}
 				var rd = item.CopyObject();
 				if(rd.height > region.height || rd.width > region.width)
 				{
@@ -160,9 +165,8 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 					{
 						for(int rot = 0; rot < 4; rot++)
 						{
-							// rot_rd is the same object as rd, so rotations build up across
-							// positions and rot iterations.
-							RegionData rot_rd = rd;
+							// rot_rd is a fresh copy of rd, turned rot times.
+							RegionData rot_rd = rd.Copy();
 							rot_rd.Rotate(rot, RotDir.Clockwise);
 							if(region.CheckPlace<RegionData>(rot_rd, atX, atY, false))
 							{
@@ -176,6 +180,7 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 									bestItem = currentItem;
 									bestRegion = currentRegion;
 									bestRotation = rot;
+									bestPiece = rot_rd;
 									bestAtX = atX + region.GetOffX();
 									bestAtY = atY + region.GetOffY();
 								}
@@ -192,7 +197,7 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 		
 		if(bestRegion != -1)
 		{
-			board.Place<RegionData>(SelectionGridLogic.Instance.GetItem(bestItem).CopyObject(), bestAtX, bestAtY, true, false);
+			board.Place<RegionData>(bestPiece, bestAtX, bestAtY, true, false);
 		}
 		board.Print(true);
 		

@@ -230,4 +230,28 @@ public class AITests : IDisposable
         Pair<int, int> at = Data<SAI_Place>(move[2]).target;
         Assert.True(GameState.Instance.GetBoard(1).CheckPlace(piece, at.First, at.Second));
     }
+
+    [Fact]
+    public void RegionPlannerFillsItsRegionWithThePieceTurnedAndForgetsEarlierBoards()
+    {
+        Planner(AIDifficulty.Easy);
+        SAIP_FillRegionsFirst planner = GameObject.Find("P2 Controller").AddComponent<SAIP_FillRegionsFirst>();
+        BoardRep board = GameState.Instance.GetBoard(1);
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+                board.Set(x, y, y == 3 * x % 8 ? 0 : 1);     // one open cell in each row and column
+        // A region that takes _3_Corner ((0,0) (1,0) (0,1)) turned once: (0,0) (1,0) (1,1).
+        board.Set(6, 0, 0);
+        board.Set(7, 0, 0);
+        board.Set(7, 1, 0);
+        GiveTray(0, PieceKind._3_Corner);
+        int placed = 0;
+        EventSystem.Connect(Game.GameSession, GameEvents.Board.BlockPlaced, e => placed++);
+
+        planner.Step();
+        Assert.Equal(8, board.Find(new List<int> { 0 }).Count);    // the region is filled
+        // No region is left that the piece fits; the one just filled is not kept.
+        planner.Step();
+        Assert.Equal(1, placed);
+    }
 }
