@@ -500,9 +500,10 @@ public class PlayerController : MonoBehaviour
 			}
             else if(iEvent.StrData == Controller.Bindings.Drop)
             {
-                // Dropping costs the same penalty as a failed timeout placement.
+                // Dropping costs the same penalty as a failed timeout placement; losing the piece
+                // has already entered Selecting.
                 Controller.ApplyPowerPenalty();
-                return new Selecting(Controller);
+                return Controller.CurrentState == this ? new Selecting(Controller) : Controller.CurrentState;
             }
             else if (iEvent.StrData == Controller.Bindings.RotateC)
             {

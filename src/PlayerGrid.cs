@@ -381,6 +381,8 @@ public class PlayerGrid : MonoBehaviour
         if (LocalGridData[x, y] == state)
             return;
         LocalGridData[x, y] = state;
+        if (state > 0)
+            boardIsClear = false;
         if (state == -2)
         {
             // After the third tray there is no counter left to decrement, but inert tracking still
@@ -450,8 +452,8 @@ public class PlayerGrid : MonoBehaviour
                 }
             }
         }
-        // The bonus fires only if a scan since the last tray found a placed tile. This prevents
-        // repeat bonuses on an already empty board.
+        // The bonus fires only if a tile was placed since the last tray or full clear. This
+        // prevents repeat bonuses on an already empty board.
         if (!boardIsClear)
         {
             EventSystem.DispatchEvent(Game.GameSession, GameEvents.Board.FullBoardClear, new EventData<int>(PlayerIndex));

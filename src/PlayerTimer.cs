@@ -127,10 +127,10 @@ public class PlayerTimer : MonoBehaviour
 		while (!DisableTimer && TimeLeft.TimeLeft () > 0 && AlertValue >= TimeLeft.TimeLeft () / FullTime) {
 			var freq = GetAlertFreq();
 
-			while (AlertSprite.color.a < AlertValue) {
-				// The sprite alpha peaks near AlertValue, reused here as the alpha target, and
-				// each half-fade takes about freq seconds.
-				alpha = AlertValue / freq * Time.deltaTime;
+			while (AlertSprite.color.a < AlertAlpha) {
+				// The sprite alpha peaks near AlertAlpha, and each half-fade takes about freq
+				// seconds.
+				alpha = AlertAlpha / freq * Time.deltaTime;
 
 				AlertSprite.color += new Color (0, 0, 0, alpha);
 
@@ -138,7 +138,7 @@ public class PlayerTimer : MonoBehaviour
 			}
 
 			while (AlertSprite.color.a > 0) {
-				alpha = AlertValue / freq * Time.deltaTime;
+				alpha = AlertAlpha / freq * Time.deltaTime;
 				
 				AlertSprite.color -= new Color (0, 0, 0, alpha);
 

@@ -41,6 +41,14 @@ public class PracticeTimer : MonoBehaviour
 		this.Active = true;
 	}
 
+	private void OnLineClear(EventData evt)
+	{
+		// Only the lines of the player this timer runs for add time.
+		LineClearEvent clear = (LineClearEvent)evt;
+		if (clear.Player == PlayerScore.PlayerIndex)
+			this.OnLinesCleared(clear.Lines, clear.Player);
+	}
+
 	private void OnLinesCleared(int lines, int playerIndex)
 	{
 		// Example: 3 lines with the default TimeAddedPerLine of 1 add 3 s.
@@ -65,11 +73,13 @@ public class PracticeTimer : MonoBehaviour
 	{
 		EventSystem.Connect(Game.GameSession, GameEvents.Board.BlockDropped, OnBlockDropped);
 		EventSystem.Connect(Game.GameSession, GameEvents.GameState.GameStart, this.OnStartGame);
+		EventSystem.Connect(Game.GameSession, GameEvents.Board.LineClear, OnLineClear);
 	}
 
 	private void OnDisable()
 	{
 		EventSystem.Disconnect(Game.GameSession, GameEvents.Board.BlockDropped, OnBlockDropped);
 		EventSystem.Disconnect(Game.GameSession, GameEvents.GameState.GameStart, this.OnStartGame);
+		EventSystem.Disconnect(Game.GameSession, GameEvents.Board.LineClear, OnLineClear);
 	}
 }

@@ -86,6 +86,7 @@ public class Score : MonoBehaviour {
         if(BonusCoroutine != null)
         {
             StopCoroutine(BonusCoroutine);
+            BonusEnabled            = false;
         }
 
         BonusCoroutine              = StartCoroutine(BonusSeq());

@@ -301,22 +301,23 @@ public class ScoreManager : MonoBehaviour
 
     IEnumerator AddScoreLerp(int player, int score, int maxChunk = 1000, bool playSFX = false)
     {
+        // The award stays with the match it was made in, even if ResetScore replaces
+        // CurrentMatch during the delay.
+        MatchStats match = CurrentMatch;
         // The delay comes before TargetScore changes, so for half a second neither Score nor
         // TargetScore includes the award.
         yield return new WaitForSeconds(0.5f);
         
-        // The award is reset into a new match if ResetScore replaces CurrentMatch during the
-        // delay.
-        CurrentMatch.TargetScore[player] += score;
+        match.TargetScore[player] += score;
 
         // Score climbs toward TargetScore at most maxChunk per 0.05 s step. Example: 2300 arrives
         // as 1000, 1000, 300.
-        while(CurrentMatch.Score[player] != CurrentMatch.TargetScore[player]) 
+        while(match.Score[player] != match.TargetScore[player]) 
         {
             // A negative gap gives a negative toAdd, so the loop also counts down when TargetScore
             // is below Score.
-            int toAdd = Mathf.Min(maxChunk, CurrentMatch.TargetScore[player] - CurrentMatch.Score[player]);
-            CurrentMatch.Score[player] += toAdd;
+            int toAdd = Mathf.Min(maxChunk, match.TargetScore[player] - match.Score[player]);
+            match.Score[player] += toAdd;
 
             if (playSFX)
             {
@@ -328,9 +329,9 @@ public class ScoreManager : MonoBehaviour
 
     public void SetScore(int player, int score)
     {
-        // Leaves TargetScore unchanged, so a tally that is still running pulls Score back toward
-        // TargetScore.
+        // TargetScore moves with Score, so a tally does not pull Score back.
         CurrentMatch.Score[player] = score;
+        CurrentMatch.TargetScore[player] = score;
     }
 
     /* Gets the winner of the current round */
@@ -429,8 +430,9 @@ public class ScoreManager : MonoBehaviour
     public void EndRound(int playerIndex, int lines, int score)
     {
         CurrentMatch.Lines[playerIndex] += lines;
-        // Adds directly to Score without moving TargetScore, so a running tally pulls it back.
+        // Adds to Score and TargetScore alike, so a tally does not pull it back.
         CurrentMatch.Score[playerIndex] += score;
+        CurrentMatch.TargetScore[playerIndex] += score;
     }
 
     /// <summary>

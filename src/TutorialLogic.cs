@@ -345,6 +345,7 @@ public class TutorialLogic : MonoBehaviour {
                     NextSlide(24);
                     CompletedMorePower = false;
                     EventSystem.Disconnect(Game.GameSession, GameEvents.Player.PowerMeterUpdated, OnPowerUpdate);
+                    EventSystem.Disconnect(Game.GameSession, GameEvents.Board.LineClear, OnCompletedPlacement);
                 }
 
                 // Four or more counted placements allow a Select press to show hint slide 23.

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,5 +69,56 @@ public class MatchTests : IDisposable
         Assert.Null(StackMenuGlobalRegistry.GetMenuStack("Game").Peek());
         Assert.Empty(GameState.Instance.GetBoard(1).Find(new List<int> { -2, -1, 1, 2 }));
         Assert.Equal(errors, Debug.ErrorCount);
+    }
+
+    /// <summary>The game scene, built and started, before its countdown ends.</summary>
+    public static void GameScene()
+    {
+        ClearWorld();
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.GameScene);
+        Engine.Frame();
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ClearingTheWholeBoardEarnsTheTechBonusAndEveryBonusBlinks()
+    {
+        GameScene();
+        int fullClears = 0;
+        EventSystem.Connect(Game.GameSession, GameEvents.Board.FullBoardClear, e => fullClears++);
+        BoardRep board = GameState.Instance.GetBoard(0);
+        PieceRep bar = UnityEngine.Object.FindObjectOfType<PieceSpawner>().GeneratePiece(PieceKind._4_Straight).GetComponent<PieceRep>();
+        // Two bars fill row 0 of the empty board, and its clear leaves the board empty.
+        Action fillRow = () =>
+        {
+            board.Place(bar, 1, 0, true, false);
+            board.Place(bar, 5, 0, true, false);
+        };
+        fillRow();
+        Assert.Equal(1, fullClears);
+
+        // A second bonus comes while the first blinks, a third after both: that one blinks too.
+        Text bonus = GameObject.Find("HUD/P1 Score").GetComponent<Score>().BonusText;
+        StartProgramTests.Run("seconds 1");
+        fillRow();
+        StartProgramTests.Run("seconds 6");
+        fillRow();
+        StartProgramTests.Run("seconds 0.5");
+        Assert.Equal(3, fullClears);
+        Assert.True(bonus.enabled);
+    }
+
+    [Fact]
+    public void ScoreSetOrAddedAtTheRoundsEndStaysThroughALaterAward()
+    {
+        GameScene();
+        ScoreManager scores = ScoreManager.Instance;
+        scores.EndRound(0, 0, 5000);
+        scores.SetScore(1, 3000);
+        scores.AddScore(0, 500);
+        scores.AddScore(1, 500);
+        StartProgramTests.Run("seconds 1");
+        Assert.Equal((5500, 3500), (scores.GetTotalScore(0), scores.GetTotalScore(1)));
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests
@@ -65,5 +67,28 @@ public class TutorialTests
         Assert.True(PlayerManager.Instance.GetPlayerData(0).Meter.Power < 8);
         StartProgramTests.Run("press kSelect", "wait 20");
         AtStep(22);
+    }
+
+    [Fact]
+    public void PracticeRoundTimerGainsTimeForEachLineThePlayerClears()
+    {
+        MatchTests.GameScene();
+        GameModeManager.Instance.Mode = GameModeManager.GameMode.TutorialPractice;
+        SceneManager.LoadScene(Scenes.GameScene);
+        Engine.Frame();
+        Engine.Frame();
+        Text time = GameObject.Find("HUD/Practice Timer/Practice Time").GetComponent<Text>();
+        Assert.Equal("30", time.text);
+
+        // Player 1 fills and clears row 0 with two bars; player 2's lines add nothing.
+        PieceRep bar = UnityEngine.Object.FindObjectOfType<PieceSpawner>().GeneratePiece(PieceKind._4_Straight).GetComponent<PieceRep>();
+        for (int p = 0; p < 2; p++)
+        {
+            GameState.Instance.GetBoard(p).Place(bar, 1, 0, true, false);
+            GameState.Instance.GetBoard(p).Place(bar, 5, 0, true, false);
+        }
+        Engine.Frame();
+        Assert.Equal("31", time.text);
+        MatchTests.ClearWorld();
     }
 }
