@@ -22,7 +22,7 @@ public class PausableState : MonoBehaviour
     }
 
     private void OnApplicationFocus(bool hasFocus) {
-        if (GameMenuPausing.Instance && !GameMenuPausing.Instance.IsPaused())
+        if (!hasFocus && GameMenuPausing.Instance && !GameMenuPausing.Instance.IsPaused())
             GameMenuPausing.Instance.Pause();
     }
 

@@ -89,8 +89,8 @@ public class SelectionGridLogic : MonoBehaviour
     
     public PieceKind[] PeekAll()
     {
-        // Fixed at 4 entries, so this only works for grids with at most 4 cells.
-        var shapes = new PieceKind[4];
+        // One entry per cell, column by column.
+        var shapes = new PieceKind[Size.X * Size.Y];
         int index = 0;
         for(int x = 0; x < Size.X; x++)
         {

@@ -20,8 +20,8 @@ public class SelectionSlide : MonoBehaviour {
     private Vector3 source_;
     private Vector3 desto_;
 
-    private bool lastLeft_;
-    private bool lastRight_;
+    private bool[] lastLeft_;
+    private bool[] lastRight_;
 
     /// <summary>
     /// World X used as the centre position when sliding; Y and Z come from the current position.
@@ -44,6 +44,8 @@ public class SelectionSlide : MonoBehaviour {
         // Forces each component positive, so left is always minus and right always plus.
         AbsoluteOffset = new Vector3(Mathf.Abs(AbsoluteOffset.x), Mathf.Abs(AbsoluteOffset.y), Mathf.Abs(AbsoluteOffset.z));
         defaultBGColor_ = Background.color;
+        lastLeft_ = new bool[InputNames.Length];
+        lastRight_ = new bool[InputNames.Length];
 	}
 
     public void ManuallyGetDesto()
@@ -117,36 +119,36 @@ public class SelectionSlide : MonoBehaviour {
 
     private void HandleInput()
     {
-        // lastLeft_ and lastRight_ are shared by every axis, so with several axes the last one
-        // checked sets the edge state.
+        // lastLeft_ and lastRight_ hold each axis's own edge state, so an axis at rest does not
+        // reset the edge of another that is held.
         for (int i = 0; i < InputNames.Length; i++)
         {
             if (Input.GetAxis(InputNames[i]) < 0)
             {
                 // Acts only on the first frame the axis is held, so holding it moves only one
                 // step.
-                if (!lastLeft_)
+                if (!lastLeft_[i])
                 {
                     GoLeft();
                 }
-                lastLeft_ = true;
+                lastLeft_[i] = true;
             }
             else
             {
-                lastLeft_ = false;
+                lastLeft_[i] = false;
             }
 
             if (Input.GetAxis(InputNames[i]) > 0)
             {
-                if (!lastRight_)
+                if (!lastRight_[i])
                 {
                     GoRight();
                 }
-                lastRight_ = true;
+                lastRight_[i] = true;
             }
             else
             {
-                lastRight_ = false;
+                lastRight_[i] = false;
             }
         }
     }

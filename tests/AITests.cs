@@ -230,4 +230,16 @@ public class AITests : IDisposable
         Pair<int, int> at = Data<SAI_Place>(move[2]).target;
         Assert.True(GameState.Instance.GetBoard(1).CheckPlace(piece, at.First, at.Second));
     }
+
+    [Fact]
+    public void PeekAllReadsEveryCellOfAnEightColumnTray()
+    {
+        GameObject tray = new GameObject("Tray"), slots = new GameObject("Slots");
+        for (int i = 0; i < 8; i++)
+            new GameObject("Slot").AddComponent<SelectionItem>().transform.SetParent(slots.transform);
+        tray.SetActive(false);
+        tray.AddComponent<SelectionGridLogic>().GridVisual = slots;
+        tray.SetActive(true);
+        Assert.Equal(Enumerable.Repeat(PieceKind._INVALID_UNASSIGNED, 8), SelectionGridLogic.Instance.PeekAll());
+    }
 }

@@ -31,4 +31,13 @@ public class PauseTests
         StartProgramTests.Run("press Pause", "wait 5");
         Assert.Equal("Menu Pause", stack.Peek().MenuName);
     }
+
+    [Fact]
+    public void FocusGainLeavesTheGameUnpaused()
+    {
+        StartProgramTests.Boot();
+        StartProgramTests.Run("wait 70", "press Submit", "wait 5");
+        GameObject.Find("Pausable State").SendMessage("OnApplicationFocus", true);
+        Assert.False(GameMenuPausing.Instance.IsPaused());
+    }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -60,5 +61,30 @@ public class StartProgramTests
             Run("tap Vertical -1");
         Run("press Submit");
         Assert.True(Engine.Quitting);
+    }
+
+    [Fact]
+    public void SideSlideReadingTwoAxesMovesOncePerHold()
+    {
+        SelectionSystem.Positions = new[] { SelectionPosition.Center, SelectionPosition.Center, SelectionPosition.Center };
+        System.Action<Scene, LoadSceneMode> twoAxes = (scene, mode) =>
+        {
+            foreach (SelectionSlide slide in Object.FindObjectsOfType<SelectionSlide>())
+                slide.InputNames = new[] { slide.InputNames[0], slide.InputNames[0] + "DPad" };
+        };
+        SceneManager.sceneLoaded += twoAxes;
+        try
+        {
+            Boot();
+            Run("wait 70", "press Submit", "wait 5", "press Submit", "wait 5", "tap p1Horizontal 1", "wait 20");
+            Assert.Equal(SelectionPosition.Right, SelectionSystem.GetPosition(SelectionController.Controller1));
+            // Held left, the slide leaves the right side for the centre and stays there.
+            Run("axis p1Horizontal -1", "wait 5", "axis p1Horizontal 0");
+            Assert.Equal(SelectionPosition.Center, SelectionSystem.GetPosition(SelectionController.Controller1));
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= twoAxes;
+        }
     }
 }
