@@ -92,14 +92,15 @@ public class GridCursor : MonoBehaviour {
     }
 
     public void Show() {
+        PlayerNoticed = false;
         StartCoroutine(ActivationAnim());
         SetRealPos();
     }
 
     IEnumerator ActivationAnim() {
         yield return new WaitForSeconds(0.1f);
-        // A tray transition that starts during the delay cancels the appearance.
-        if (TransitionActive) yield break;
+        // A tray transition or a Hide during the delay cancels the appearance.
+        if (TransitionActive || PlayerNoticed) yield break;
 
         PlayerNoticed = false;
         Sprite.color = StartColor;

@@ -84,7 +84,7 @@ public class MenuMoveOnPushPop : MonoBehaviour
                 IntermediaryLocations[index].posSet_ = true;
             }
 
-            Vector3 pos = IntermediaryLocations[index].Position;
+            Vector3 pos = IntermediaryLocations[index].posPrevious_;
             IntermediaryLocations[index].Position = new Vector3(-pos.x, pos.y, pos.z);
         }
         else

@@ -32,7 +32,7 @@ public class MenuSetScoreTextBack : MonoBehaviour
         int total = (lines * LinesClearedValue) + (multis * MulticlearsValue);
 
         LinesClearedText.text = string.Empty + lines + " lines";
-        MulticlearsText.text = string.Empty + multis + " lines";
+        MulticlearsText.text = string.Empty + multis + " multiclears";
         ClearBonusText.text = "+" + total;
 
         // The total is read after AddScore so the bonus is included. Each push adds the bonus

@@ -242,9 +242,9 @@ public class NetBroker : MonoBehaviour
 				
 				print("Session [" + sessionID + "] joined at [" + SessionStartSeed + "]");
 
-				// An unset string field is serialized by Unity as empty rather than null, so this
-				// check passes and Find("") gives null.
-				if(DispatchSessionConnectOn != null)
+				// An unset string field is serialized by Unity as empty rather than null, so both mean
+				// no target.
+				if(!string.IsNullOrEmpty(DispatchSessionConnectOn))
 				{
 					EventSystem.DispatchEvent(GameObject.Find(DispatchSessionConnectOn), "SessionCreated");
 				}

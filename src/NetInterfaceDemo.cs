@@ -13,6 +13,12 @@ public class NetInterfaceDemo : MonoBehaviour {
         SocketIO.SocketInterface.On("userDisconnected", Event_Callback);
 	}
 
+    void OnDestroy () {
+        SocketIO.SocketInterface.Off("chat received", Event_Callback);
+        SocketIO.SocketInterface.Off("userConnected", Event_Callback);
+        SocketIO.SocketInterface.Off("userDisconnected", Event_Callback);
+    }
+
     /// <summary>
     /// Not registered in Start.
     /// </summary>
@@ -33,13 +39,11 @@ public class NetInterfaceDemo : MonoBehaviour {
     {
         string pad = inline ? string.Empty : new string(' ', indent);
         string result = string.Empty;
-        bool first;
 
         switch (obj.type)
         {
             case JSONObject.Type.OBJECT:
                 result += pad + "{\n";
-                first = true;
                 for (int i = 0; i < obj.list.Count; i++)
                 {
                     // Each key goes on its own line, and its value is printed inline one nesting
@@ -47,9 +51,8 @@ public class NetInterfaceDemo : MonoBehaviour {
                     result += pad + "  " + obj.keys[i] + " : ";
                     result += JSONPrintR(obj.list[i], indent + 4, true);
                     // The separator is appended after the value and before the newline, and
-                    // skipped on the first item, so items two and on end with a trailing comma.
-                    if (first) first = false;
-                    else result += ",";
+                    // skipped on the last item.
+                    if (i < obj.list.Count - 1) result += ",";
                     result += "\n";
                 }
                 result += pad + "}\n";
@@ -57,12 +60,10 @@ public class NetInterfaceDemo : MonoBehaviour {
 
             case JSONObject.Type.ARRAY:
                 result += pad + "[\n";
-                first = true;
-                foreach (JSONObject item in obj.list)
+                for (int i = 0; i < obj.list.Count; i++)
                 {
-                    result += JSONPrintR(item, indent + 2, false);
-                    if (first) first = false;
-                    else result += ",";
+                    result += JSONPrintR(obj.list[i], indent + 2, false);
+                    if (i < obj.list.Count - 1) result += ",";
                     result += "\n";
                 }
                 // Arrays close without a newline, unlike objects.

@@ -255,7 +255,9 @@ public class PlayerInput : PausableBehavior
         {
             return;
         }
-        if(rumbleIsOn && rumble == 0)
+        // Adding and taking back the effects' float intensities can leave a tiny remainder
+        // instead of 0; the smallest effect is .15.
+        if(rumbleIsOn && rumble < 0.01f)
         {
             rumbleIsOn = false;
             device.StopVibration();
