@@ -254,4 +254,16 @@ public class AITests : IDisposable
         planner.Step();
         Assert.Equal(1, placed);
     }
+
+    [Fact]
+    public void PeekAllReadsEveryCellOfAnEightColumnTray()
+    {
+        GameObject tray = new GameObject("Tray"), slots = new GameObject("Slots");
+        for (int i = 0; i < 8; i++)
+            new GameObject("Slot").AddComponent<SelectionItem>().transform.SetParent(slots.transform);
+        tray.SetActive(false);
+        tray.AddComponent<SelectionGridLogic>().GridVisual = slots;
+        tray.SetActive(true);
+        Assert.Equal(Enumerable.Repeat(PieceKind._INVALID_UNASSIGNED, 8), SelectionGridLogic.Instance.PeekAll());
+    }
 }
