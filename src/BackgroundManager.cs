@@ -238,9 +238,8 @@ public class BackgroundManager : MonoBehaviour
             newTop = Color.Lerp(to.First, from.First, factor);
             newBot = Color.Lerp(to.Second, from.Second, factor);
             SetBackgroundGradient(newTop, newBot);
-            // Steps by the fixed timestep rather than the frame time, so the blend's real-time
-            // length depends on frame rate.
-            curTime -= Time.fixedDeltaTime;
+            // Steps by the frame time, so the blend lasts duration seconds at any frame rate.
+            curTime -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
 

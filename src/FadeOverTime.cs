@@ -40,14 +40,14 @@ public class FadeOverTime : MonoBehaviour
         if (InitialDelay > 0)
             yield return new WaitForSecondsRealtime(InitialDelay);
 
-        // The timer counts down by the fixed timestep once per frame rather than by real frame
-        // time. Example: FadeDelay 0.3 with a 0.02 step takes 15 frames.
+        // The timer counts down by the frame time once per frame. Example: FadeDelay 0.3 at 50
+        // frames a second takes 15 frames.
         float timer = FadeDelay;
         alpha = 1f;
         while (timer > 0)
         {
             // A FadeDelay of zero or less skips the loop entirely.
-            timer -= Time.fixedDeltaTime;
+            timer -= Time.deltaTime;
             float factor = timer / FadeDelay;
             alpha = Mathf.Lerp(0f, 1f, factor);
             yield return new WaitForEndOfFrame();

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps a folder object at the origin while editing.
 /// </summary>
+[ExecuteInEditMode]
 public class FolderForceOrigin : MonoBehaviour {
 
 	void Update () {

@@ -61,6 +61,8 @@ public class PowerMeterTileVisual : MonoBehaviour
     public void Deactivate()
     {
         active = false;
+        foreach (ParticleSystem particle in m_Particles)
+            particle.Stop();
         m_Sprite.enabled = false;
     }
 
@@ -86,6 +88,7 @@ public class PowerMeterTileVisual : MonoBehaviour
         while (!throb.NewPulseStarted)
             yield return null;
         active = true;
-        m_Sprite.enabled = filled;
+        // Set starts or stops the particles along with the sprite.
+        Set(filled);
     }
 }

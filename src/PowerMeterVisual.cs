@@ -240,7 +240,7 @@ public class PowerMeterVisual : MonoBehaviour
     {
         activeText[player] = true;
 
-        var throbs = (player == 1) ? this.P1iconThrob : this.P2iconThrob;
+        var throbs = (player == 1) ? this.P2iconThrob : this.P1iconThrob;
         
         while(!throbs[0].NewPulseStarted && !throbs[0].Pause)
         {

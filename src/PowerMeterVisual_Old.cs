@@ -73,7 +73,7 @@ public class PowerMeterVisual_Old : MonoBehaviour
         UNUSED.VAR(change);
 
         MidBubs.transform.localScale = newScale;
-        transform.localPosition     = newPos - transform.localPosition;
+        transform.localPosition     = newPos;
         transform.localScale        = newScale;
     }
 

@@ -11,6 +11,9 @@ public static class SnapshotManager
 		// The caller's active render target is saved here and restored at the end, so other
 		// rendering is left as it was.
 		RenderTexture previousRT = RenderTexture.active;
+		// The previous snapshot's textures are released before new ones replace them.
+		Object.Destroy( LastSnapshopRender );
+		Object.Destroy( LastSnapshopTexture );
 		RenderTexture camrt = new RenderTexture( cam.pixelWidth, cam.pixelHeight, 32 );
 
 		RenderTexture.active = camrt;

@@ -53,6 +53,56 @@ public class EffectsTests
         Assert.Equal(first.color, last.color);
     }
 
+    [Fact]
+    public void RenamingAUsersGridFindsTheNewGridAndAnchor()
+    {
+        GameObject first = new GameObject("first"), second = new GameObject("second");
+        first.AddComponent<WorldGridAnchor>().Name = "RenameFirst";
+        second.AddComponent<WorldGridAnchor>().Name = "RenameSecond";
+        UsesWorldGrid user = new GameObject("user").AddComponent<UsesWorldGrid>();
+        user.GridName = "RenameFirst";
+        user.GridName = "RenameSecond";
+        Assert.Same(second, user.GridAnchorObject);
+        Assert.Same(second, user.Grid.Anchor.gameObject);
+    }
+
+    [Fact]
+    public void ScalingUnderAMirroredParentGivesTheGridsScale()
+    {
+        GameObject grid = new GameObject("mirrored grid");
+        grid.transform.localScale = new Vector3(2f, 2f, 2f);
+        WorldGridAnchor anchor = grid.AddComponent<WorldGridAnchor>();
+        anchor.Name = "MirroredGrid";
+        GameObject parent = new GameObject("mirror"), block = new GameObject("block");
+        parent.transform.localScale = new Vector3(-1f, 1f, 1f);
+        block.transform.SetParent(parent.transform, false);
+        anchor.Handle.ObjScale(block);
+        Assert.Equal(new Vector3(2f, 2f, 2f), block.transform.lossyScale);
+    }
+
+    [Fact]
+    public void FadeOverNoTimeSetsTheTargetVolume()
+    {
+        GameObject layer = new GameObject("layer");
+        AudioSource source = layer.AddComponent<AudioSource>();
+        layer.AddComponent<AudioSourceAddon>().Fade(0.5f, 0f);
+        Engine.Frame();
+        Assert.Equal(0.5f, source.volume);
+    }
+
+    [Fact]
+    public void ANewSnapshotReleasesThePreviousOne()
+    {
+        Camera cam = new GameObject("snapshot camera").AddComponent<Camera>();
+        SnapshotManager.StoreSnapshot(cam);
+        Texture2D texture = SnapshotManager.LastSnapshopTexture;
+        RenderTexture render = SnapshotManager.LastSnapshopRender;
+        SnapshotManager.StoreSnapshot(cam);
+        Engine.Frame();
+        Assert.True(texture == null && render == null);
+        Assert.False(SnapshotManager.LastSnapshopTexture == null);
+    }
+
     static SpriteRenderer Tile(GameObject grid, int x, int y)
     {
         GameObject go = new GameObject("tile");

@@ -20,7 +20,7 @@ namespace WorldGrids
 			{
 				// Outside play mode the handle is looked up on every access, so renaming or
 				// re-anchoring a grid in the editor takes effect at once; in play mode the first
-				// non-null lookup is kept.
+				// non-null lookup is kept until GridName or GridAnchorObject changes the name.
 				if (gridCached == null || !UnityEngine.Application.isPlaying)
 					gridCached = WorldGrid.GetHandle(GridName);
 				return gridCached;
@@ -37,6 +37,7 @@ namespace WorldGrids
 			set
 			{
 				gridName_ = value;
+				gridCached = null;
 				// Writing the name first lets Grid resolve against the new name before the anchor
 				// object is pulled from it.
 				if (Grid == null)
@@ -68,6 +69,7 @@ namespace WorldGrids
 				// Keeps the name and anchor object in step, so that Grid, which looks up by name,
 				// finds this anchor.
 				gridName_ = anchor.Name;
+				gridCached = null;
 				UserTouchedGridValues();
 			}
 		}

@@ -170,7 +170,7 @@ namespace WorldGrids
         {
             // A grid with no name takes the GameObject name plus _grid, e.g. Tile becomes
             // Tile_grid.
-            if (this.Name == null)
+            if (string.IsNullOrEmpty(this.Name))
             {
                 this.Name = this.gameObject.name + "_grid";
             }

@@ -273,11 +273,11 @@ namespace WorldGrids
 			if (obj.transform.parent != null)
 			{
 				// A parent scale near zero is clamped to 0.0001 so the division below stays
-				// finite. A negative parent scale is clamped as well, so mirrored parents lose
-				// their sign.
-				valueGuard.x = Mathf.Max(0.0001f, obj.transform.parent.lossyScale.x);
-				valueGuard.y = Mathf.Max(0.0001f, obj.transform.parent.lossyScale.y);
-				valueGuard.z = Mathf.Max(0.0001f, obj.transform.parent.lossyScale.z);
+				// finite. A negative (mirrored) parent scale keeps its sign, so the child mirrors
+				// back.
+				valueGuard.x = Mathf.Abs(obj.transform.parent.lossyScale.x) < 0.0001f ? 0.0001f : obj.transform.parent.lossyScale.x;
+				valueGuard.y = Mathf.Abs(obj.transform.parent.lossyScale.y) < 0.0001f ? 0.0001f : obj.transform.parent.lossyScale.y;
+				valueGuard.z = Mathf.Abs(obj.transform.parent.lossyScale.z) < 0.0001f ? 0.0001f : obj.transform.parent.lossyScale.z;
 			}
 			
 			// Dividing the anchor's world scale by the parent's world scale gives a local scale
@@ -314,10 +314,10 @@ namespace WorldGrids
 		/// </summary>
 		public void ObjSnap(GameObject obj, Vector3 gridPos, Vector2 gridDimension)
 		{
-			// The Vector2 widens to a Vector3 with z = 0, so the object's local z scale becomes 0.
+			// The dimension covers x and y; z keeps the grid's one-unit depth.
 			ObjOrient(obj);
 			ObjPlace(obj, gridPos);
-			ObjScale(obj, gridDimension);
+			ObjScale(obj, new Vector3(gridDimension.x, gridDimension.y, 1f));
 		}
 		
 		/// <summary>
