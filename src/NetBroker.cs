@@ -64,15 +64,15 @@ public class NetBroker : MonoBehaviour
 	{
 	}
 
-	public void SendClientCommand(JSONObject obj)
+	public void SendClientCommand(JSONObject command)
 	{
-		SocketInterface.Emit("client-command", obj);
+		SocketInterface.Emit("client-command", command);
 	}
 
-	public void SendServerCommand(JSONObject obj)
+	public void SendServerCommand(JSONObject command)
 	{
-		SocketInterface.Emit("server-command", obj);
-		print("Sending S_Com: " + obj);
+		SocketInterface.Emit("server-command", command);
+		print("Sending S_Com: " + command);
 	}
 
 	// This mishmash of JSON functionality allows simpler calls with less JSON code
@@ -80,44 +80,44 @@ public class NetBroker : MonoBehaviour
 	{
 		// These are the default fields of a client-command, and callers overwrite only the ones
 		// they need.
-		JSONObject obj = new JSONObject();
-		obj.SetField("api", API_VERSION);
-		obj.SetField("session-id", 0);
-		obj.SetField("client-id", 0);
-		obj.SetField("message-type", string.Empty);
-		obj.SetField("timestamp", 0);
-		obj.SetField("message", string.Empty);
-		return obj;
+		JSONObject command = new JSONObject();
+		command.SetField("api", API_VERSION);
+		command.SetField("session-id", 0);
+		command.SetField("client-id", 0);
+		command.SetField("message-type", string.Empty);
+		command.SetField("timestamp", 0);
+		command.SetField("message", string.Empty);
+		return command;
 	}
 
 	JSONObject GenerateDefaultServerCommandJSON()
 	{
-		JSONObject obj = new JSONObject();
-		obj.SetField("api", API_VERSION);
-		obj.SetField("message-type", string.Empty);
-		obj.SetField("message", string.Empty);
-		return obj;
+		JSONObject command = new JSONObject();
+		command.SetField("api", API_VERSION);
+		command.SetField("message-type", string.Empty);
+		command.SetField("message", string.Empty);
+		return command;
 	}
 
 	// API - Message and broadcast a new player that connected to this socket.
 	public void SendNewClientConnect()
 	{
 		// The server answers this with our client-id, which the "newClientConnect" handler stores.
-		JSONObject obj = GenerateDefaultClientCommandJSON();
-		obj.SetField("message-type", "newClientConnect");
+		JSONObject command = GenerateDefaultClientCommandJSON();
+		command.SetField("message-type", "newClientConnect");
 
-		SendClientCommand(obj);
+		SendClientCommand(command);
 	}
 
 	// API - Broadcast message to current client, ask for a new session with "Other" client.
 	public void SendCreateSession(string otherID)
 	{
-		JSONObject obj = GenerateDefaultClientCommandJSON();
-		obj.SetField("client-id", ClientID);
-		obj.SetField("message-type", "createSession");
-		obj.SetField("message", otherID);
+		JSONObject command = GenerateDefaultClientCommandJSON();
+		command.SetField("client-id", ClientID);
+		command.SetField("message-type", "createSession");
+		command.SetField("message", otherID);
 
-		SendClientCommand(obj);
+		SendClientCommand(command);
 	}
 
 	// API - Message Send message to client.
@@ -127,47 +127,47 @@ public class NetBroker : MonoBehaviour
 		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(w);
 		// Built by hand rather than from the defaults, because the message is an object and not an
 		// empty string.
-		JSONObject obj = new JSONObject();
-		obj.SetField("api", API_VERSION);
-		obj.SetField("session-id", sessionID);
-		obj.SetField("client-id", ClientID);
-		obj.SetField("message-type", "gameEvent");
-		obj.SetField("timestamp", 0);
-		obj.SetField("message", gameEventObject);
+		JSONObject command = new JSONObject();
+		command.SetField("api", API_VERSION);
+		command.SetField("session-id", sessionID);
+		command.SetField("client-id", ClientID);
+		command.SetField("message-type", "gameEvent");
+		command.SetField("timestamp", 0);
+		command.SetField("message", gameEventObject);
 
 		// Send Client-Command
-		SendClientCommand(obj);
+		SendClientCommand(command);
 	}
 
 	// API - Broadcast a ping to the other client.
 	public void SendPing(string otherID)
 	{
 		// otherID is not used, so the ping carries only the default fields.
-		JSONObject obj = GenerateDefaultClientCommandJSON();
-		obj.SetField("message-type", "ping");
+		JSONObject command = GenerateDefaultClientCommandJSON();
+		command.SetField("message-type", "ping");
 
-		SendClientCommand(obj);
+		SendClientCommand(command);
 	}
 
 	// API - Broadcast notification to server that we would like to recieve numbers of connected clients.
 	public void SendRegisterForConnections()
 	{
-		JSONObject obj = new JSONObject();
-		obj.SetField("api", API_VERSION);
-		obj.SetField("message-type", "registerForClientCount");
-		obj.SetField("message", string.Empty);
+		JSONObject command = new JSONObject();
+		command.SetField("api", API_VERSION);
+		command.SetField("message-type", "registerForClientCount");
+		command.SetField("message", string.Empty);
 
-		SendServerCommand(obj);
+		SendServerCommand(command);
 	}
 
 	// API - Send message to client, indicating that the current client will disconnect them
 	public void SendDisconnect(string otherID)
 	{
 		// otherID is not used here either.
-		JSONObject obj = GenerateDefaultClientCommandJSON();
-		obj.SetField("message-type", "disconnect");
+		JSONObject command = GenerateDefaultClientCommandJSON();
+		command.SetField("message-type", "disconnect");
 
-		SendClientCommand(obj);
+		SendClientCommand(command);
 	}
 
 	// API - Handles a connected event packet.
@@ -217,7 +217,7 @@ public class NetBroker : MonoBehaviour
 	{
 		string messageType = e.data.GetField("message-type").str;
 
-		JSONObject obj = new JSONObject();
+		JSONObject message = new JSONObject();
 		WrappedEvent wEvent = new WrappedEvent();
 		string senderID = string.Empty;
 
@@ -253,10 +253,10 @@ public class NetBroker : MonoBehaviour
 			// API - A packet that details a Unity event broadcasted on the other client.
 			case "gameEvent":
 				// Just leave it as a JSON Object.
-				obj = e.data.GetField("message");
+				message = e.data.GetField("message");
 				senderID = e.data.GetField("client-id").str;
 
-				wEvent = GGSerializer.JSONToWrappedEvent(obj, senderID);	
+				wEvent = GGSerializer.JSONToWrappedEvent(message, senderID);	
 
 				if(wEvent == null)
 				{
@@ -264,7 +264,7 @@ public class NetBroker : MonoBehaviour
 				}
 				else
 				{
-					print("Recieved Game Event: " + obj);
+					print("Recieved Game Event: " + message);
 				}
 				// Null (invalid) events are queued too, so readers of GetNextEvent can stop early
 				// at one. NetChannelInterface.Update stops draining at the first null.
@@ -304,10 +304,10 @@ public class NetBroker : MonoBehaviour
 
 	public void RefreshOnlineList()
 	{
-		JSONObject obj = GenerateDefaultServerCommandJSON();
-		obj.SetField("message-type", "clientList");
+		JSONObject command = GenerateDefaultServerCommandJSON();
+		command.SetField("message-type", "clientList");
 		
-		SendServerCommand(obj);
+		SendServerCommand(command);
 	}
 
 	/// <summary>
@@ -334,18 +334,18 @@ public class NetBroker : MonoBehaviour
 	public void LogOnServer(WrappedEvent w)
 	{
 		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(w);
-		JSONObject obj = new JSONObject();
-		obj.SetField("api", API_VERSION);
-		obj.SetField("session-id", sessionID);
-		obj.SetField("client-id", ClientID);
-		obj.SetField("message-type", "gameEvent");
-		obj.SetField("timestamp", 0);
-		obj.SetField("message", gameEventObject);
+		JSONObject command = new JSONObject();
+		command.SetField("api", API_VERSION);
+		command.SetField("session-id", sessionID);
+		command.SetField("client-id", ClientID);
+		command.SetField("message-type", "gameEvent");
+		command.SetField("timestamp", 0);
+		command.SetField("message", gameEventObject);
 
 		// Build a new object out of the message + server commands to preserve backwards compatibility
 		JSONObject logObj = GenerateDefaultServerCommandJSON();
 		logObj.SetField("message-type", "log");
-		logObj.SetField("message", obj);
+		logObj.SetField("message", command);
 
 		SendServerCommand(logObj);
 	}
