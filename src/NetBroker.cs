@@ -296,10 +296,10 @@ public class NetBroker : MonoBehaviour
 		{
 			return null;
 		}
-		WrappedEvent tempEvent = eventsQueue[0];
+		WrappedEvent nextEvent = eventsQueue[0];
 		eventsQueue.RemoveAt(0);
 
-		return tempEvent;
+		return nextEvent;
 	}
 
 	public void RefreshOnlineList()
@@ -314,16 +314,16 @@ public class NetBroker : MonoBehaviour
 	/// Rebuilds the list from scratch, leaving out our own ID. An entry that is not a string gives
 	/// a null str.
 	/// </summary>
-	public void ParseOnlineList(List<JSONObject> strs)
+	public void ParseOnlineList(List<JSONObject> ids)
 	{
 		ConnectedIDs.Clear();
 
-		for(int i = 0; i < strs.Count; i++)
+		for(int i = 0; i < ids.Count; i++)
 		{
-			string thisStr = strs[i].str;
+			string id = ids[i].str;
 
-			if(thisStr != ClientID)
-				ConnectedIDs.Add(thisStr);
+			if(id != ClientID)
+				ConnectedIDs.Add(id);
 		}
 	}
 
