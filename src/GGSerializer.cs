@@ -40,21 +40,21 @@ public static class GGSerializer
 	}
 
 	// Network Accessors
-	public static JSONObject WrappedEventToJSON(WrappedEvent w)
+	public static JSONObject WrappedEventToJSON(WrappedEvent wrappedEvent)
 	{
 		// The event and context are sent as nested JSON along with their full type names, so the
 		// receiver can choose the concrete type to build.
 		JSONObject jsonObj = new JSONObject();
 
-		JSONObject gameCon = new JSONObject(SerializeToJSON(w.GameContext));
-		JSONObject gameEv = new JSONObject(SerializeToJSON(w.GamestateEvent));
+		JSONObject gameCon = new JSONObject(SerializeToJSON(wrappedEvent.GameContext));
+		JSONObject gameEv = new JSONObject(SerializeToJSON(wrappedEvent.GamestateEvent));
 
-		jsonObj.AddField("tags", w.GetTagsAsString());
+		jsonObj.AddField("tags", wrappedEvent.GetTagsAsString());
 		jsonObj.AddField("gameContext", gameCon);
-		jsonObj.AddField("gameContextType", w.GameContext.GetType().ToString());
+		jsonObj.AddField("gameContextType", wrappedEvent.GameContext.GetType().ToString());
 		jsonObj.AddField("gamestateEvent", gameEv);
-		jsonObj.AddField("gamestateEventType", w.GamestateEvent.GetType().ToString());
-		jsonObj.AddField("timestamp", w.Timestamp);
+		jsonObj.AddField("gamestateEventType", wrappedEvent.GamestateEvent.GetType().ToString());
+		jsonObj.AddField("timestamp", wrappedEvent.Timestamp);
 		return jsonObj;
 	}
 

@@ -121,10 +121,10 @@ public class NetBroker : MonoBehaviour
 	}
 
 	// API - Message Send message to client.
-	public void SendGameEvent(WrappedEvent w)
+	public void SendGameEvent(WrappedEvent wrappedEvent)
 	{
 		// Create client-command message object
-		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(w);
+		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(wrappedEvent);
 		// Built by hand rather than from the defaults, because the message is an object and not an
 		// empty string.
 		JSONObject command = new JSONObject();
@@ -331,9 +331,9 @@ public class NetBroker : MonoBehaviour
 	/// Sends the same payload as SendGameEvent, wrapped in a server "log" command instead of being
 	/// relayed to the peer.
 	/// </summary>
-	public void LogOnServer(WrappedEvent w)
+	public void LogOnServer(WrappedEvent wrappedEvent)
 	{
-		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(w);
+		JSONObject gameEventObject = GGSerializer.WrappedEventToJSON(wrappedEvent);
 		JSONObject command = new JSONObject();
 		command.SetField("api", API_VERSION);
 		command.SetField("session-id", sessionID);

@@ -60,33 +60,33 @@ namespace NetBackend
 		}
 
 		// API - SendData - sends the message off using the desired transport layer.
-		public static void SendData(WrappedEvent w)
+		public static void SendData(WrappedEvent wrappedEvent)
 		{
 			// Offline mode activated
 			if(!networkActive_)
 			{
 				// Offline events are stamped with local time so the delay and the ordering work;
 				// online events are sent with the timestamp they already have.
-				w.Stamp();
+				wrappedEvent.Stamp();
 				if(delayMS_ > 0)
 				{
 					// Events still waiting stay in delayed_ if the channel goes online, because
 					// Update then only pulls from the broker.
-					delayed_.Insert(0, w);
+					delayed_.Insert(0, wrappedEvent);
 				}
 				else
 				{
-					recieved_.Add(w);
+					recieved_.Add(wrappedEvent);
 				}
 			}
 			else
 			{
-				NetBroker.Instance.SendGameEvent(w);
+				NetBroker.Instance.SendGameEvent(wrappedEvent);
 			}
 
 			if(logMatches_)
 			{
-				NetBroker.Instance.LogOnServer(w);
+				NetBroker.Instance.LogOnServer(wrappedEvent);
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace NetBackend
 		}
 
 		// API - Adds the wrapped event to the event queue.
-		public static void AddWEvent(WrappedEvent w)
+		public static void AddWEvent(WrappedEvent wrappedEvent)
 		{
 			// Inserts before the first event with a later timestamp, so equal timestamps keep
 			// their arrival order.
@@ -114,16 +114,16 @@ namespace NetBackend
 			{
 				for(int i = 0; i < recieved_.Count; i++)
 				{
-					if(recieved_[i].Timestamp > w.Timestamp)
+					if(recieved_[i].Timestamp > wrappedEvent.Timestamp)
 					{
-						recieved_.Insert(i, w);
+						recieved_.Insert(i, wrappedEvent);
 						return;
 					}
 				}
 			}
 
 			// push back
-			recieved_.Add(w);
+			recieved_.Add(wrappedEvent);
 		}
 
 		public static void AddWEvent(WrappedEvent[] wEvents)
