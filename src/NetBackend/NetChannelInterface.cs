@@ -95,9 +95,9 @@ namespace NetBackend
 		{
 			if(recieved_.Count > 0)
 			{
-				WrappedEvent tempEvent = recieved_[0];
+				WrappedEvent nextEvent = recieved_[0];
 				recieved_.RemoveAt(0);
-				return tempEvent;
+				return nextEvent;
 			}
 			else
 			{
