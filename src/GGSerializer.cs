@@ -61,23 +61,23 @@ public static class GGSerializer
 	/// <summary>
 	/// Returns null when "tags" or "timestamp" is missing, and the caller must check for that.
 	/// </summary>
-	public static WrappedEvent JSONToWrappedEvent(JSONObject j, string senderID)
+	public static WrappedEvent JSONToWrappedEvent(JSONObject json, string senderID)
 	{
 		// Check certain required fields.
-		if(j.GetField("tags") == null || j.GetField("timestamp") == null)
+		if(json.GetField("tags") == null || json.GetField("timestamp") == null)
 		{
 			return null;
 		}
 		else
 		{
-			string tags =  j.GetField("tags").str;
+			string tags =  json.GetField("tags").str;
 			// The timestamp arrives as a JSON number (float) and is cast to uint, so values above
 			// float precision lose their low digits.
-			uint timestamp = (uint)j.GetField("timestamp").f;
+			uint timestamp = (uint)json.GetField("timestamp").f;
 			// These may return null for an unknown type name; the WrappedEvent is still built with
 			// a null payload.
-			GamestateEvent gEvent = GGTypeParser.ExtractGamestateEvent(j);
-			Context gContext = GGTypeParser.ExtractGameContext(j);
+			GamestateEvent gEvent = GGTypeParser.ExtractGamestateEvent(json);
+			Context gContext = GGTypeParser.ExtractGameContext(json);
 
 			WrappedEvent wEvent = new WrappedEvent(gEvent, gContext, timestamp, senderID, tags);
 			return wEvent;
@@ -91,12 +91,12 @@ public static class GGTypeParser
 	/// Only the types listed here can be received, and any other type name gives null. A new event
 	/// type needs both a branch here and a [Serializable] class.
 	/// </summary>
-	public static GamestateEvent ExtractGamestateEvent(JSONObject j)
+	public static GamestateEvent ExtractGamestateEvent(JSONObject json)
 	{
 		GamestateEvent gamestateEvent = null;
 
-		string typeString = j.GetField("gamestateEventType").str;
-		string jstring = j.GetField("gamestateEvent").ToString();
+		string typeString = json.GetField("gamestateEventType").str;
+		string jstring = json.GetField("gamestateEvent").ToString();
 
 		// The names compare with Type.ToString, so a rename or a namespace change on either side
 		// breaks the match.
@@ -119,12 +119,12 @@ public static class GGTypeParser
 	/// <summary>
 	/// Only the base Context type is recognised, so a subclass name gives null.
 	/// </summary>
-	public static Context ExtractGameContext(JSONObject j)
+	public static Context ExtractGameContext(JSONObject json)
 	{
 		Context context = null;
 
-		string typeString = j.GetField("gameContextType").str;
-		string jstring = j.GetField("gameContext").ToString();
+		string typeString = json.GetField("gameContextType").str;
+		string jstring = json.GetField("gameContext").ToString();
 
 		if(typeString == typeof(Context).ToString())
 		{
