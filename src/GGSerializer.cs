@@ -34,9 +34,7 @@ public static class GGSerializer
 	/// </summary>
 	public static T DeserializeFromJSON<T>(string jsonSource)
 	{
-		T wEvent = JsonUtility.FromJson<T>(jsonSource);
-
-		return wEvent;
+		return JsonUtility.FromJson<T>(jsonSource);
 	}
 
 	// Network Accessors
@@ -79,8 +77,7 @@ public static class GGSerializer
 			GamestateEvent gEvent = GGTypeParser.ExtractGamestateEvent(json);
 			Context gContext = GGTypeParser.ExtractGameContext(json);
 
-			WrappedEvent wEvent = new WrappedEvent(gEvent, gContext, timestamp, senderID, tags);
-			return wEvent;
+			return new WrappedEvent(gEvent, gContext, timestamp, senderID, tags);
 		}
 	}
 }
