@@ -36,11 +36,11 @@ public class WrappedEvent
 	/// <summary>
 	/// Stores the list reference as given, without copying it.
 	/// </summary>
-	public WrappedEvent(GamestateEvent gse, Context c, uint ts, string senderID, List<string> tags)
+	public WrappedEvent(GamestateEvent gse, Context context, uint timestamp, string senderID, List<string> tags)
 	{
 		this.GamestateEvent = gse;
-		GameContext = c;
-		Timestamp = ts;
+		GameContext = context;
+		Timestamp = timestamp;
 		Tags = tags;
 		SenderID = senderID;
 	}
@@ -55,10 +55,10 @@ public class WrappedEvent
 		Tags = new List<string>();
 		// Tags are split on single spaces, so an empty string yields one empty tag and a double
 		// space yields an empty tag between.
-		string[] strs = tags.Split(' ');
-		for(int i = 0; i < strs.Length; i++)
+		string[] splitTags = tags.Split(' ');
+		for(int i = 0; i < splitTags.Length; i++)
 		{
-			Tags.Add(strs[i]);
+			Tags.Add(splitTags[i]);
 		}
 	}
 
