@@ -7,9 +7,9 @@ using UnityEngine.UI;
 public class SessionIDEventData : EventData
 {
 	public string ID;
-	public SessionIDEventData(string s)
+	public SessionIDEventData(string id)
 	{
-		ID = s;
+		ID = id;
 	}
 }
 

@@ -20,10 +20,10 @@ public class HandleSessionText : MonoBehaviour
 	/// Casts without a check, so a "SessionRemoteInput" event carrying another EventData type
 	/// throws here.
 	/// </summary>
-	void UpdateText(EventData d)
+	void UpdateText(EventData data)
 	{
-		SessionIDEventData sd = (SessionIDEventData)(d);
+		SessionIDEventData idData = (SessionIDEventData)(data);
 
-		GetComponent<InputField>().text = sd.ID;
+		GetComponent<InputField>().text = idData.ID;
 	}
 }

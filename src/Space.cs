@@ -9,9 +9,9 @@ public class Space : MonoBehaviour
 
 	void Awake()
 	{
-		GameObject check = GameObject.FindGameObjectWithTag ("Space");
+		GameObject existingSpace = GameObject.FindGameObjectWithTag ("Space");
 		// Only spawn the core prefab when nothing tagged Space exists yet.
-		if (check == null) 
+		if (existingSpace == null) 
 		{
 			DontDestroyOnLoad(Instantiate(Resources.Load<GameObject>( "Prefabs/Core/Space" )));
 		}
