@@ -46,8 +46,7 @@ public class SocketIOWebGL : MonoBehaviour
 			// Create a unique signature for these objects
 			string disp_type_name = event_callback.Method.ReflectedType.ToString();
 			string method_name = event_callback.Method.Name;
-			string sig = disp_type_name + ":" + method_name;
-			return sig;
+			return disp_type_name + ":" + method_name;
 		}
 
 		/// <summary>
