@@ -35,24 +35,24 @@ public class NetInterfaceDemo : MonoBehaviour {
     }
 
     // Pretty prints a JSON object with its value types
-    private string JSONPrintR(JSONObject obj, int indent = 0, bool inline = false)
+    private string JSONPrintR(JSONObject json, int indent = 0, bool inline = false)
     {
         string pad = inline ? string.Empty : new string(' ', indent);
         string result = string.Empty;
 
-        switch (obj.type)
+        switch (json.type)
         {
             case JSONObject.Type.OBJECT:
                 result += pad + "{\n";
-                for (int i = 0; i < obj.list.Count; i++)
+                for (int i = 0; i < json.list.Count; i++)
                 {
                     // Each key goes on its own line, and its value is printed inline one nesting
                     // level deeper.
-                    result += pad + "  " + obj.keys[i] + " : ";
-                    result += JSONPrintR(obj.list[i], indent + 4, true);
+                    result += pad + "  " + json.keys[i] + " : ";
+                    result += JSONPrintR(json.list[i], indent + 4, true);
                     // The separator is appended after the value and before the newline, and
                     // skipped on the last item.
-                    if (i < obj.list.Count - 1) result += ",";
+                    if (i < json.list.Count - 1) result += ",";
                     result += "\n";
                 }
                 result += pad + "}\n";
@@ -60,10 +60,10 @@ public class NetInterfaceDemo : MonoBehaviour {
 
             case JSONObject.Type.ARRAY:
                 result += pad + "[\n";
-                for (int i = 0; i < obj.list.Count; i++)
+                for (int i = 0; i < json.list.Count; i++)
                 {
-                    result += JSONPrintR(obj.list[i], indent + 2, false);
-                    if (i < obj.list.Count - 1) result += ",";
+                    result += JSONPrintR(json.list[i], indent + 2, false);
+                    if (i < json.list.Count - 1) result += ",";
                     result += "\n";
                 }
                 // Arrays close without a newline, unlike objects.
@@ -71,15 +71,15 @@ public class NetInterfaceDemo : MonoBehaviour {
                 break;
 
             case JSONObject.Type.STRING:
-                result += pad + "\"" + obj.str + "\"(STRING)";
+                result += pad + "\"" + json.str + "\"(STRING)";
                 break;
 
             case JSONObject.Type.NUMBER:
-                result += pad + obj.n + "(NUMBER)";
+                result += pad + json.n + "(NUMBER)";
                 break;
 
             case JSONObject.Type.BOOL:
-                result += pad + obj.b + "(BOOL)";
+                result += pad + json.b + "(BOOL)";
                 break;
 
             case JSONObject.Type.NULL:
