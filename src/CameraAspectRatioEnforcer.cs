@@ -18,7 +18,7 @@ public class CameraAspectRatioEnforcer : MonoBehaviour
     /// <summary>
     /// The current window's width over height.
     /// </summary>
-    float windowAspect { get { return (float)Screen.width / (float)Screen.height; } }
+    float windowAspect { get { return (float)Screen.width / Screen.height; } }
 
     // Use this for initialization
     void Start ()

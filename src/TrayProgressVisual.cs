@@ -128,7 +128,7 @@ public class TrayProgressVisual : MonoBehaviour {
 		TrayData data = trayData[ player ];
 		
 		// e.g. 6 inert over size 8 gives 0.75: steady red flash with the gold tint raised.
-		float t = (float)inert / (float)data.size;
+		float t = (float)inert / data.size;
 
 		// Dial
 		StartCoroutine( LerpDial(t, data.dialAnim[ data.dialAnimName]) );

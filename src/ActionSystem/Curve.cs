@@ -93,7 +93,7 @@ namespace ActionSystem
             // The curve is sampled at normalized time and fed to Linear with duration 1, so its
             // output acts as progress. Example: currentTime 0.5 and duration 2 sample the curve at
             // 0.25. A zero duration makes the ratio infinite or NaN.
-            return ActionMath<T>.Linear((float)(Curve.Evaluate((float)(currentTime / duration))), startValue, endValue, 1);
+            return ActionMath<T>.Linear(Curve.Evaluate((float)(currentTime / duration)), startValue, endValue, 1);
         }
     }
 }
