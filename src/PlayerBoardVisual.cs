@@ -65,13 +65,12 @@ public class PlayerBoardVisual : MonoBehaviour
     {
         SoundManager.Instance.PlayOnce(SoundManager.Instance.HealthIntroClip, .6f, "SFX");
 
-        Transform t = meterTransforms;
         Vector3 target = new Vector3(0f, 0f, 0f);
         float dur = 1.5f;
 
         Easing.EaseFunc easeFunc = Easing.QuadOut;
 
-        StartCoroutine(Tween.LocalPos(t, target, dur, easeFunc));
+        StartCoroutine(Tween.LocalPos(meterTransforms, target, dur, easeFunc));
     }
 
     void Start()

@@ -33,9 +33,8 @@ public class PowerMeterTileVisual : MonoBehaviour
     public void Init()
     {
         throb = ThrobPresets.GainPower();
-        int rank = Rank;
         // Each rank pulses 0.05 earlier than the one before, giving the meter a running wave.
-        throb.SyncOffset -= rank * 0.05f;
+        throb.SyncOffset -= Rank * 0.05f;
         m_Throbber.Play(throb);
     }
 
