@@ -147,7 +147,7 @@ public class PowerMeterVisual : MonoBehaviour
 
         // The rank limit of 8 matches Size. With a 0.07 s step there are 17 waits in all, about
         // 1.19 s before InitThrobs.
-        for(int rank = 0; rank < 8; ++rank)
+        for(int rank = 0; rank < Size; ++rank)
         {
             for(int player = 0; player < 2; ++player)
             {
@@ -158,7 +158,7 @@ public class PowerMeterVisual : MonoBehaviour
         }
 
         // Tiles hide from the outermost rank back toward the center.
-        for(int rank = 7; rank >= 0; --rank)
+        for(int rank = Size - 1; rank >= 0; --rank)
         {
             for(int player = 0; player < 2; ++player)
             {
