@@ -259,9 +259,9 @@ namespace ActionSystem
         private double elapsed;
         private bool started;
 
-        public ActionProperty(Property<T> start, T end, double duration, Curve ease)
+        public ActionProperty(Property<T> property, T end, double duration, Curve ease)
         {
-            this.property = start;
+            this.property = property;
             this.end = end;
             this.duration = duration;
             this.sample = ((SampleCurve<T>)ease).Sample;

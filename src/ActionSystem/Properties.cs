@@ -7,20 +7,20 @@ namespace ActionSystem
     internal static class Action
     {
         /// <summary>
-        /// startVal is a Property wrapper, so the tween reads and writes the target through its
+        /// property is a Property wrapper, so the tween reads and writes the target through its
         /// getter and setter rather than through a copied value.
         /// </summary>
-        public static ActionProperty<T> Property<T>(ActionSequence seq, Property<T> startVal, T endVal, double duration, Curve ease)
+        public static ActionProperty<T> Property<T>(ActionSequence seq, Property<T> property, T endVal, double duration, Curve ease)
         {
-            ActionProperty<T> action = new ActionProperty<T>(startVal, endVal, duration, ease);
+            ActionProperty<T> action = new ActionProperty<T>(property, endVal, duration, ease);
             seq.AddAction(action);
 
             //Return the action for potential later usage
             return action;
         }
-        public static ActionProperty<T> Property<T>(ActionGroup grp, Property<T> startVal, T endVal, double duration, Curve ease)
+        public static ActionProperty<T> Property<T>(ActionGroup grp, Property<T> property, T endVal, double duration, Curve ease)
         {
-            ActionProperty<T> action = new ActionProperty<T>(startVal, endVal, duration, ease);
+            ActionProperty<T> action = new ActionProperty<T>(property, endVal, duration, ease);
             grp.AddAction(action);
 
             //Return the action for potential later usage
