@@ -23,9 +23,9 @@ public class FadeOverTime : MonoBehaviour
         }
         set
         {
-            Color temp = sprite.color;
-            temp.a = value;
-            sprite.color = temp;
+            Color color = sprite.color;
+            color.a = value;
+            sprite.color = color;
         }
     }
     // Use this for initialization

@@ -19,10 +19,10 @@ public class GameSoundLogic : MonoBehaviour {
 	
 	private void OnLineClear(EventData evt)
     {
-        LineClearEvent eID = (LineClearEvent)evt;
+        LineClearEvent clearEvent = (LineClearEvent)evt;
 
-        int lines = eID.Lines;
-        int player = eID.Player;
+        int lines = clearEvent.Lines;
+        int player = clearEvent.Player;
 
         // Zero lines means a plain placement, which gets only the place sound and a Place rumble,
         // then returns.
@@ -30,7 +30,7 @@ public class GameSoundLogic : MonoBehaviour {
         {
             sm.PlayRandom(sm.RandomPlacePieceClip, AudioLayers.SFX);
 
-            RumbleEventData RD = new RumbleEventData(eID.Player, RumblePreset.Place, 1);
+            RumbleEventData RD = new RumbleEventData(clearEvent.Player, RumblePreset.Place, 1);
             EventSystem.DispatchEvent(Game.GameSession, GameEvents.Input.Rumble, RD);
             return;
         }
@@ -38,18 +38,18 @@ public class GameSoundLogic : MonoBehaviour {
         if (sm.PlayPlaceOnClear)
             sm.PlayRandom(sm.RandomPlacePieceClip, AudioLayers.SFX);
         // Wasted power replaces the clear sound and rumble entirely, whatever the line count.
-        if (eID.WastedPower)
+        if (clearEvent.WastedPower)
         {
             sm.PlayOnce(sm.WastedPowerClip, AudioLayers.SFX);
         }
-        else if (eID.Lines - 1 == 0)
+        else if (clearEvent.Lines - 1 == 0)
         {
             RumbleEventData RD = new RumbleEventData(player, RumblePreset.Clear, 1);
             EventSystem.DispatchEvent(Game.GameSession, GameEvents.Input.Rumble, RD);
             sm.PlayRandom(sm.RandomSingleClearLineClip, AudioLayers.SFX);
 
         }
-        else if(eID.Lines - 1 == 1)
+        else if(clearEvent.Lines - 1 == 1)
         {
             RumbleEventData RD = new RumbleEventData(player, RumblePreset.Multiclear, 1);
             EventSystem.DispatchEvent(Game.GameSession, GameEvents.Input.Rumble, RD);

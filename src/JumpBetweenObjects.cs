@@ -40,13 +40,13 @@ public class JumpBetweenObjects : MonoBehaviour {
 		}
 	}
 
-	void JumpToObject(GameObject obj) {
-		transform.position = obj.transform.position;
+	void JumpToObject(GameObject target) {
+		transform.position = target.transform.position;
 		if(DoScale) {
-			transform.localScale = obj.transform.localScale;
+			transform.localScale = target.transform.localScale;
 		}
 		if(DoRotation) {
-			transform.rotation = obj.transform.rotation;
+			transform.rotation = target.transform.rotation;
 		}
 	}
 }

@@ -21,7 +21,7 @@ public class PlayerBoardOffset : MonoBehaviour
 	private void OnSetTray(EventData evt)
 	{
 		var data = (EventData<int, int>) evt;
-		int index = data.Value;
+		int player = data.Value;
 		int mode = data.Value2;
 		// Only modes 0 to 2 are applied, so offset and scale need three entries. Offsets add to
 		// the Awake values, so repeated events never accumulate.
@@ -30,7 +30,7 @@ public class PlayerBoardOffset : MonoBehaviour
 			return;
 		}
 
-		if (this.playerIndex == index)
+		if (this.playerIndex == player)
 		{
 			this.transform.localPosition = this.defaultPos + this.offset[mode];
 			this.transform.localScale = this.defaultScale + this.scale[mode];

@@ -336,9 +336,9 @@ public class PlayerBoardVisual : MonoBehaviour
     //helper functions
     //////////////////
 
-    void SetTileRef(int player, Integer2 pos, PlayerTileVisual obj)
+    void SetTileRef(int player, Integer2 pos, PlayerTileVisual tile)
     {
-        TileRefs[player, pos.x, pos.y] = obj;
+        TileRefs[player, pos.x, pos.y] = tile;
     }
 
     PlayerTileVisual GetTileRef(int player, Integer2 pos)
