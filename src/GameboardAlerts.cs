@@ -44,17 +44,17 @@ public class GameboardAlerts : MonoBehaviour
     /// </summary>
     int CalculateAlertLevel(int rowsRemaining)
     {
-        int AlertLevel = AlertColor.Length;
+        int level = AlertColor.Length;
         for (int i = 0; i < AlertColor.Length; i++)
         {
             if (rowsRemaining <= (AlertColor.Length - i) * 2)
-                AlertLevel--;
+                level--;
         }
 
-        if (AlertLevel == AlertColor.Length)
+        if (level == AlertColor.Length)
             return -1;
 
-        return AlertLevel;
+        return level;
     }
 
     private void OnUpdateInertState(EventData evt)

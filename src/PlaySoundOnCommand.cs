@@ -34,11 +34,11 @@ public class PlaySoundOnCommand : MonoBehaviour
     /// </summary>
     void OnSelectableInteraction(EventData e)
     {
-        EventData<string> es = e as EventData<string>;
+        EventData<string> command = e as EventData<string>;
         bool found = false;
         for (int i = 0; i < CommandsToSounds.Length; ++i)
         {
-            if (es.Value.ToLower() == CommandsToSounds[i].Command.ToLower())
+            if (command.Value.ToLower() == CommandsToSounds[i].Command.ToLower())
             {
                 SoundManager.Instance.PlayOnce(
                     SoundManager.Instance.GetMenuSoundClip(CommandsToSounds[i].SoundEffect),

@@ -146,13 +146,13 @@ public class SoundManager : MonoBehaviour {
         int count = 0;
         foreach (LayerClip clip in SoundLayer)
         {
-            string t = clip.name;
+            string layerName = clip.name;
             bool found = false;
             // A layer whose child object already exists is skipped, so duplicate names in
             // SoundLayer create only one AudioSource.
             foreach (Transform child in transform)
             {
-                if (child != null && child.gameObject.name.Equals(t))
+                if (child != null && child.gameObject.name.Equals(layerName))
                 {
                     found = true;
                 }
@@ -161,7 +161,7 @@ public class SoundManager : MonoBehaviour {
             if (found) continue;
 
 
-            GameObject NewLayer = new GameObject(t);
+            GameObject NewLayer = new GameObject(layerName);
             AudioSource source = NewLayer.AddComponent<AudioSource>();
             AudioSourceAddon addon = NewLayer.AddComponent<AudioSourceAddon>();
             UNUSED.VAR(addon);

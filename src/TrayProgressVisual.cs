@@ -100,16 +100,16 @@ public class TrayProgressVisual : MonoBehaviour {
 
 	void OnNextTray( EventData evt )
 	{
-		var EventDat = ( EventData< int, int > ) evt;
-		var player = EventDat.Value;
-		int num = EventDat.Value2;
-		if ( num >= 6 ) UpdateSize( player, num );
+		var data = ( EventData< int, int > ) evt;
+		var player = data.Value;
+		int count = data.Value2;
+		if ( count >= 6 ) UpdateSize( player, count );
 	}
 
 	void OnTraySet( EventData evt )
 	{
-		var EventDat = ( EventData< int, int > ) evt;
-		int player = EventDat.Value;
+		var data = ( EventData< int, int > ) evt;
+		int player = data.Value;
 		UpdateVisual( player, 0 );
 	}
 

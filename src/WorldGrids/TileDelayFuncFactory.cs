@@ -180,8 +180,8 @@ namespace WorldGrids
 
             return (x, y) =>
             {
-                var vec = new Vector2(x, y);
-                var distance = Vector2.Distance(vec, sourceCoord);
+                var tile = new Vector2(x, y);
+                var distance = Vector2.Distance(tile, sourceCoord);
     
                 return distance * delay;
             };
@@ -221,8 +221,8 @@ namespace WorldGrids
 
             return (x, y) =>
             {
-                var vec = new Vector2(x, y);
-                var coordDiff = vec - sourceCoord;
+                var tile = new Vector2(x, y);
+                var coordDiff = tile - sourceCoord;
                 var distance = Mathf.Abs(Vector2.Dot(coordDiff, direction));
 
                 return distance * delay;
