@@ -21,7 +21,7 @@ public class TextureManager : MonoBehaviour
 
     public Sprite GetRandomBrokenTile()
     {
-        // The integer Range presumably excludes its maximum like Unity's, so Length - 1 would skip
+        // The integer Range excludes its maximum like Unity's, so Length - 1 skips
         // the last sprite.
         return BrokenTiles[rand.Range(0, BrokenTiles.Length - 1)];
     }

@@ -167,7 +167,7 @@ public class Throbber : MonoBehaviour
             tDiff = t;
             t = (Time.time - startTime) / duration;
             t = Mathf.Clamp01(t);
-            // Easing.LinearReturn's curve is not shown; the loop adds only the change in t each
+            // The loop adds only the change in t each
             // frame, so the total applied equals the last t.
             t = Easing.LinearReturn(t);
             tDiff = t - tDiff;
