@@ -38,10 +38,10 @@ public class AudioSourceAddon : MonoBehaviour {
                 active = false;
             }
 
-            AudioSource thisAS = this.GetComponent<AudioSource>();
+            AudioSource source = this.GetComponent<AudioSource>();
             // Linear ramp, for example start 0.2, target 1.0, Overtime 4 s, 2 s elapsed gives 0.2
             // + 0.8 * 0.5 = 0.6. An Overtime of zero sets the target at once.
-            thisAS.volume = startVolume + (TargetVolume - startVolume) * (Overtime > 0f ? elapsedTime / Overtime : 1f);
+            source.volume = startVolume + (TargetVolume - startVolume) * (Overtime > 0f ? elapsedTime / Overtime : 1f);
             // The reset happens after the volume write so the final frame still uses the full
             // elapsed time.
             if (finished)

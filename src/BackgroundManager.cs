@@ -207,8 +207,7 @@ public class BackgroundManager : MonoBehaviour
 
         Pair<Color, Color> to = GetDestinationColor(destination);
         if (to == null) {
-            string error = "WARNING! Destination " + destination + " has no associated color";
-            Debug.Log(error);
+            Debug.Log("WARNING! Destination " + destination + " has no associated color");
             return;
         }
 

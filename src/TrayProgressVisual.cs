@@ -76,11 +76,11 @@ public class TrayProgressVisual : MonoBehaviour {
 	void Start()
 	{
 		for (var i = 0; i < 2; i++) {
-			var c = this.trayData[i];
-			c.dialAnim.Play(c.dialAnimName);
+			var tray = this.trayData[i];
+			tray.dialAnim.Play(tray.dialAnimName);
 			// Speed 0 freezes the clip so normalizedTime works as a manual dial position.
-			c.dialAnim[c.dialAnimName].speed = 0;
-			c.dialAnim[c.dialAnimName].wrapMode = WrapMode.PingPong;
+			tray.dialAnim[tray.dialAnimName].speed = 0;
+			tray.dialAnim[tray.dialAnimName].wrapMode = WrapMode.PingPong;
 		}
 
 		StartCoroutine( LerpDial(1, this.trayData[0].dialAnim[this.trayData[0].dialAnimName]) );
