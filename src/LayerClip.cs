@@ -35,17 +35,17 @@ public class LayerClip
 		aso.loop = loop;
 	}
 
-	private Coroutine CopyPlayDelayed;
+	private Coroutine delayedPlay;
 	public void PlayDelayed( float delay, bool loop = false)
 	{
 		// Runs on the SoundManager because this plain serializable class cannot own coroutines;
 		// only the latest delayed play is tracked for stopping.
-		CopyPlayDelayed = SoundManager.Instance.StartCoroutine( RunPlayDelayed( delay, loop ) );
+		delayedPlay = SoundManager.Instance.StartCoroutine( RunPlayDelayed( delay, loop ) );
 	}
 	
 	public void StopPlayDelayed()
 	{
-		SoundManager.Instance.StopCoroutine( CopyPlayDelayed );
+		SoundManager.Instance.StopCoroutine( delayedPlay );
 	}
 
 	IEnumerator RunPlayDelayed( float delay, bool loop )
