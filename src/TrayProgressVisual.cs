@@ -76,11 +76,11 @@ public class TrayProgressVisual : MonoBehaviour {
 	void Start()
 	{
 		for (var i = 0; i < 2; i++) {
-			var c = this.trayData[i];
-			c.dialAnim.Play(c.dialAnimName);
+			var tray = this.trayData[i];
+			tray.dialAnim.Play(tray.dialAnimName);
 			// Speed 0 freezes the clip so normalizedTime works as a manual dial position.
-			c.dialAnim[c.dialAnimName].speed = 0;
-			c.dialAnim[c.dialAnimName].wrapMode = WrapMode.PingPong;
+			tray.dialAnim[tray.dialAnimName].speed = 0;
+			tray.dialAnim[tray.dialAnimName].wrapMode = WrapMode.PingPong;
 		}
 
 		StartCoroutine( LerpDial(1, this.trayData[0].dialAnim[this.trayData[0].dialAnimName]) );
@@ -100,16 +100,16 @@ public class TrayProgressVisual : MonoBehaviour {
 
 	void OnNextTray( EventData evt )
 	{
-		var EventDat = ( EventData< int, int > ) evt;
-		var player = EventDat.Value;
-		int num = EventDat.Value2;
-		if ( num >= 6 ) UpdateSize( player, num );
+		var data = ( EventData< int, int > ) evt;
+		var player = data.Value;
+		int count = data.Value2;
+		if ( count >= 6 ) UpdateSize( player, count );
 	}
 
 	void OnTraySet( EventData evt )
 	{
-		var EventDat = ( EventData< int, int > ) evt;
-		int player = EventDat.Value;
+		var data = ( EventData< int, int > ) evt;
+		int player = data.Value;
 		UpdateVisual( player, 0 );
 	}
 
@@ -128,7 +128,7 @@ public class TrayProgressVisual : MonoBehaviour {
 		TrayData data = trayData[ player ];
 		
 		// e.g. 6 inert over size 8 gives 0.75: steady red flash with the gold tint raised.
-		float t = (float)inert / (float)data.size;
+		float t = (float)inert / data.size;
 
 		// Dial
 		StartCoroutine( LerpDial(t, data.dialAnim[ data.dialAnimName]) );
