@@ -14,17 +14,17 @@ public class AutonameSlide : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		foreach( var obj in GetComponentsInChildren< WorldGrids.WorldGridAnchor >() )
-			obj.Name = this.name;
+		foreach( var anchor in GetComponentsInChildren< WorldGrids.WorldGridAnchor >() )
+			anchor.Name = this.name;
 
-		foreach( var obj in GetComponentsInChildren< GridEffectPopulator >() )
-			obj.GridName = this.name;
+		foreach( var populator in GetComponentsInChildren< GridEffectPopulator >() )
+			populator.GridName = this.name;
 
-		foreach( var obj in GetComponentsInChildren< WorldGrids.WorldGridTileLazy >() )
+		foreach( var tile in GetComponentsInChildren< WorldGrids.WorldGridTileLazy >() )
 		{
 			// Forces lazy tiles on so they pick up the name even if left disabled.
-			obj.enabled = true;
-			obj.GridName = this.name;
+			tile.enabled = true;
+			tile.GridName = this.name;
 		}
 	}
 }
