@@ -98,9 +98,9 @@ public class GamePauseHandleEvents : MonoBehaviour
 
         List<GameObject> fullTreeFromRoot = new List<GameObject>();
 
-        foreach (GameObject rhel in allRoot)
+        foreach (GameObject root in allRoot)
         {
-            Transform[] childIncludedTransforms = rhel.GetComponentsInChildren<Transform>();
+            Transform[] childIncludedTransforms = root.GetComponentsInChildren<Transform>();
             foreach (Transform tf in childIncludedTransforms)
             {
                 fullTreeFromRoot.Add(tf.gameObject);
@@ -118,8 +118,8 @@ public class GamePauseHandleEvents : MonoBehaviour
             // Objects with a Camera are skipped so the scene keeps rendering while paused.
             if(fullTreeFromRoot.Contains(toggleCand) && toggleCand.GetComponent<Camera>() == null)
             {
-                MonoBehaviour[] all = toggleCand.GetComponents<MonoBehaviour>();
-                foreach(MonoBehaviour component in all)
+                MonoBehaviour[] behaviours = toggleCand.GetComponents<MonoBehaviour>();
+                foreach(MonoBehaviour component in behaviours)
                 {
                     // No UI
                     if(isPaused && component.enabled && component.GetType() != typeof(UnityEngine.UI.Image) && component.GetType() != typeof(UnityEngine.UI.Text))
