@@ -50,11 +50,11 @@ public class MenuStateManager : MonoBehaviour {
 				MenuEvents.UpdateMenuPositon,
 				new EventData<string>( name ) );
 		}
-		RecieveMenuEventsAsChild[] children2
+		RecieveMenuEventsAsChild[] receivers
 			= gameObject.GetComponentsInChildren<RecieveMenuEventsAsChild>();
-		for( int i = 0; i < children2.Length; ++i )
+		for( int i = 0; i < receivers.Length; ++i )
 		{
-			EventSystem.DispatchEvent( children2[ i ].gameObject, 
+			EventSystem.DispatchEvent( receivers[ i ].gameObject, 
 				MenuEvents.UpdateMenuPositon,
 				new EventData<string>( name ) );
 		}
