@@ -56,9 +56,9 @@ public class MenuSetResultsText : MonoBehaviour
         ScoreManager sm = ScoreManager.Instance;
         int winnerIndex = sm.GetWinner();
 
-        PlayerColoredText text = TitleText.gameObject.GetComponent<PlayerColoredText>();
-        if (text != null)
-            text.SetPlayerIndex(winnerIndex);
+        PlayerColoredText titleColor = TitleText.gameObject.GetComponent<PlayerColoredText>();
+        if (titleColor != null)
+            titleColor.SetPlayerIndex(winnerIndex);
         TitleText.text = sm.GetPlayerName(winnerIndex) + " Wins!";
 
         P1LinesData.text = string.Empty + sm.GetTotalLines(0);
