@@ -180,11 +180,11 @@ public class SelectionSlide : MonoBehaviour {
         // Guards the 0/0 case when the slide distance was zero.
         if (float.IsNaN(t)) return;
 
-        float k = MoveCurve.Evaluate(t);
+        float curveT = MoveCurve.Evaluate(t);
 
-        if (float.IsNaN(k)) return;
+        if (float.IsNaN(curveT)) return;
 
         // LerpUnclamped lets curves that go past 0 or 1 overshoot.
-        gameObject.transform.position = Vector3.LerpUnclamped(source_, desto_, k);
+        gameObject.transform.position = Vector3.LerpUnclamped(source_, desto_, curveT);
 	}
 }
