@@ -100,7 +100,7 @@ public class FreeCursor : MonoBehaviour {
 	void InitGridBoundaries(int size = 8) {
 		// Extents shrink with the tray size relative to a full 8-cell board; size 8 gives half the
 		// world width, size 4 gives a quarter of it.
-		float extentsX = (Grid.Handle.WorldWidth/2f)*((float)size/8f);
+		float extentsX = (Grid.Handle.WorldWidth/2f)*(size/8f);
 
         float offset = Grid.Handle.AnchorScale.x/-2f;
         // Smaller trays shift the start point by half a cell per missing row, so with size 6 the

@@ -40,7 +40,7 @@ public class MenuSetScoreText : MonoBehaviour
         float matchTime = scoreMan.GetRoundTime();
         // Rounds shorter than 600 s earn TimeValue per second saved. For example, 420 s with value
         // 2 gives 360. Longer rounds earn 0.
-        float timeBonus = (600.0f - (float)matchTime) * TimeValue;
+        float timeBonus = (600.0f - matchTime) * TimeValue;
         if (timeBonus < 0.0f)
             timeBonus = 0.0f;
 
