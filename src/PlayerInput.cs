@@ -290,12 +290,11 @@ public class PlayerInput : PausableBehavior
         }
 
         leftStick.Normalize();
-        var ind = PlayerIndex;
 
         EventSystem.DispatchEvent(
             Game.GameSession,
             GameEvents.Input.DirectionInput,
-            new EventData<int, Vector2>(ind, leftStick)
+            new EventData<int, Vector2>(PlayerIndex, leftStick)
         );
     }
 

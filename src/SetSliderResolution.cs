@@ -47,8 +47,7 @@ public class SetSliderResolution : MonoBehaviour
 
         int width;
         {
-            StrippedResolution sr = resolutionList[index];
-            width = (int)sr.width;
+            width = (int)resolutionList[index].width;
             int height = (int)resolutionList[index].height;
 
             ResolutionText.text = string.Empty + width + "x" + height;
