@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public static class StackMenuGlobalRegistry
 {
 	/// <summary>
-	/// Shared static values read by unshown code; statics keep their values across scene loads.
+	/// Shared static values; statics keep their values across scene loads.
 	/// </summary>
 	public static bool IsFirstTime = false;
 	public static float FirstTimeDelay = 0.8f;
