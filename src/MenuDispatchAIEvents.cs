@@ -39,8 +39,8 @@ public class MenuDispatchAIEvents : MonoBehaviour
 				// The difficulty is sent to the game session before the coroutine starts, so it is
 				// in place before the scene changes.
 				PlayerManager.Instance.AIOn();
-				AIDifficulty diff = DifficultyCommands[ i ].AssociatedDifficulty;
-				EventSystem.DispatchEvent( Game.GameSession, MenuEvents.AIInformation, new EventData< AIDifficulty >( diff ) );
+				AIDifficulty difficulty = DifficultyCommands[ i ].AssociatedDifficulty;
+				EventSystem.DispatchEvent( Game.GameSession, MenuEvents.AIInformation, new EventData< AIDifficulty >( difficulty ) );
 				StartCoroutine( DelayLoadScene() );
 			}
 		}
