@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marker component: MenuStackSystem.JumpToMenu sends UpdateMenuPositon to every object that
+/// Marker component: MenuStateManager.JumpToMenu sends UpdateMenuPositon to every object that
 /// carries it.
 /// </summary>
 public class RecieveMenuEventsAsChild : MonoBehaviour {
