@@ -15,8 +15,8 @@ public class SAIP_RandomButValid : ShapeAIPlayer
 		
 		if(doesAttack && PlayerManager.Instance.GetPlayerData(InputInterface.PlayerIndex).Meter.Power > Settings.AttackThreshold)
 		{
-			int x = (int)rng.Range(0, board.width);
-			int y = (int)rng.Range(0, board.height);
+			int x = rng.Range(0, board.width);
+			int y = rng.Range(0, board.height);
 			CommandQueue.Add(SAIMsg.Create(SAIOPT.Attack(x,y)));
 			return true;
 		}
@@ -40,7 +40,7 @@ public class SAIP_RandomButValid : ShapeAIPlayer
 			if(!skipSelection)
 			{
 				var selectedItems = SelectionGridLogic.Instance.PeekAll();
-				item = (int)rng.Range(0, (int)selectedItems.Length);
+				item = rng.Range(0, selectedItems.Length);
 				
 				if(SelectionGridLogic.Instance.HasItem(item))
 				{
@@ -51,16 +51,16 @@ public class SAIP_RandomButValid : ShapeAIPlayer
 			// The rotation count and clock value are taken from rng.Range, and the clock value
 			// decides the direction. With an exclusive upper bound, clock is 0..4 and values of 3
 			// or more mean clockwise.
-			rotations = (int)rng.Range(0, 3);
-			int clock = (int)rng.Range(0, 5);
+			rotations = rng.Range(0, 3);
+			int clock = rng.Range(0, 5);
 			
 			if(clock >= (3))//Change this to get it to rotate counterclockwise more often.
 				dir = RotDir.Clockwise;
 			else
 				dir = RotDir.Counterwise;
 			
-			location_x = (int)rng.Range(0, board.width);
-			location_y = (int)rng.Range(0, board.height);
+			location_x = rng.Range(0, board.width);
+			location_y = rng.Range(0, board.height);
 			
 			RegionData piece;
 			if(!skipSelection && chosen != null)
