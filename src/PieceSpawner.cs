@@ -125,12 +125,12 @@ public class PieceSpawner : PausableBehavior
         }
     }
 
-    public void ItemAvailable(Int2 item)
+    public void ItemAvailable(Int2 index)
     {
-        var item1 = GridLogic.GetItems()[item.X, item.Y];
+        var item = GridLogic.GetItems()[index.X, index.Y];
         float time = Store.BaseSpawnTime;
 
-        SpawnQueue.Add(new PieceRespawn(time, item1));
+        SpawnQueue.Add(new PieceRespawn(time, item));
     }
     
     GameObject DrawItem()
