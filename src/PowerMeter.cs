@@ -55,8 +55,8 @@ public class PowerMeter : MonoBehaviour
         // count as 2.
         Segments = (int)(Power - 0.0001f);
         // The drain grows with the current power, so a fuller meter empties faster.
-        float num = DrainRate + Power * DrainRate * magicDrainConst;
-        Power -= num * Time.deltaTime;
+        float drain = DrainRate + Power * DrainRate * magicDrainConst;
+        Power -= drain * Time.deltaTime;
         // This is the fractional part of the remaining segment. Below the warning level it fires a
         // warning instead of a power-down.
         float trailing = Power - (int)Power;
