@@ -26,11 +26,11 @@ public class RowFeedback : MonoBehaviour
     {
         EventData<int, int> eventData = (EventData<int, int>)evt;
         int playerIndex = eventData.Value;
-        int num = eventData.Value2;
+        int traySize = eventData.Value2;
         if (PlayerIndex != playerIndex)
             return;
         // Converts the remaining board size back into a tray index, e.g. 7 gives 1.
-        Tray = 8 - num;
+        Tray = 8 - traySize;
     }
 
     private void Start()
