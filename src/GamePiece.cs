@@ -121,8 +121,8 @@ public class GamePiece : MonoBehaviour
 
         Valid = false;
         foreach (var t in Borders) {
-            SpriteRenderer cutout = t.GetComponent<SpriteRenderer>();
-            cutout.color = InvalidBorderColor;
+            SpriteRenderer border = t.GetComponent<SpriteRenderer>();
+            border.color = InvalidBorderColor;
         }
         foreach (var t in InnerBGs) {
             SpriteRenderer bg = t.GetComponent<SpriteRenderer>();
@@ -136,8 +136,8 @@ public class GamePiece : MonoBehaviour
 
         Valid = true;
         foreach (var t in Borders) {
-            SpriteRenderer cutout = t.GetComponent<SpriteRenderer>();
-            cutout.color = ValidBorderColor;
+            SpriteRenderer border = t.GetComponent<SpriteRenderer>();
+            border.color = ValidBorderColor;
         }
         foreach (var t in InnerBGs) {
             SpriteRenderer bg = t.GetComponent<SpriteRenderer>();
@@ -189,8 +189,8 @@ public class GamePiece : MonoBehaviour
             bg.enabled = false;
         }
         foreach (var t in Borders) {
-            SpriteRenderer bg = t.GetComponent<SpriteRenderer>();
-            bg.enabled = false;
+            SpriteRenderer border = t.GetComponent<SpriteRenderer>();
+            border.enabled = false;
         }
     }
 
@@ -221,8 +221,8 @@ public class GamePiece : MonoBehaviour
             bg.enabled = false;
         }
         foreach (var t in Borders) {
-            SpriteRenderer bg = t.GetComponent<SpriteRenderer>();
-            bg.enabled = true;
+            SpriteRenderer border = t.GetComponent<SpriteRenderer>();
+            border.enabled = true;
         }
     }
 
