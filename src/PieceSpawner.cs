@@ -92,7 +92,7 @@ public class PieceSpawner : PausableBehavior
                 if(rep.GetRaw(i,j) != 0)
                 {
                     // Create Block
-                    var block = (GameObject)Instantiate(GamePieceBlockPrefab);
+                    var block = Instantiate(GamePieceBlockPrefab);
                     
                     block.transform.parent = blockHolder.transform;
                     // Row i goes on the x axis and column j on the y axis.

@@ -64,7 +64,7 @@ public class PlayerTimer : MonoBehaviour
 		Vector3 pos = this.transform.position;
 		for ( int i = 0; i < TickCount; ++i )
 		{
-			Ticks[i] = ( (GameObject)Instantiate( MeterTickPrefab ) ).GetComponent< PowerMeterTick >();
+			Ticks[i] = Instantiate( MeterTickPrefab ).GetComponent< PowerMeterTick >();
 			Ticks[i].transform.SetParent( this.transform );
 			Ticks[i].transform.position = pos;
 			Ticks[i].Sprite.color = ActiveColor;
