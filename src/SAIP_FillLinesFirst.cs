@@ -371,16 +371,16 @@ public class SAIP_FillLinesFirst : ShapeAIPlayer
 			if(bottomleft)
 			{
 				x = 0;
-				xhi = (int)board.width;
+				xhi = board.width;
 				y = 0;
-				yhi = (int)(board.height/2);
+				yhi = board.height/2;
 			}
 			else
 			{
 				x = 0;
-				xhi = (int)board.width;
-				y = (int)(board.height/2);
-				yhi = (int)board.height;
+				xhi = board.width;
+				y = board.height/2;
+				yhi = board.height;
 			}
 		}
 		else
@@ -389,16 +389,16 @@ public class SAIP_FillLinesFirst : ShapeAIPlayer
 			if(bottomleft)
 			{
 				x = 0;
-				xhi = (int)(board.width/2);
+				xhi = board.width/2;
 				y = 0;
-				yhi = (int)board.height;
+				yhi = board.height;
 			}
 			else
 			{
-				x = (int)(board.width/2);
-				xhi = (int)board.width;
+				x = board.width/2;
+				xhi = board.width;
 				y = 0;
-				yhi = (int)board.height;
+				yhi = board.height;
 			}
 		}
 			
