@@ -80,8 +80,8 @@ public class SAIP_FillLinesFirst_Slow : ShapeAIPlayer
 		int x, y;
 		if (doesAttack && PlayerManager.Instance.GetPlayerData(InputInterface.PlayerIndex).Meter.Power >= 4)
 		{
-			x = (int)rng.Range(0, board.width);
-			y = (int)rng.Range(0, board.height);
+			x = rng.Range(0, board.width);
+			y = rng.Range(0, board.height);
 			CommandQueue.Add(SAIMsg.Create(SAIOPT.Attack(x,y)));
 			return true;
 		}
@@ -361,7 +361,7 @@ public class SAIP_FillLinesFirst_Slow : ShapeAIPlayer
 	                    move.hasPiece = reroll;
 	                    
 	                    // Larger pieces are favoured, and each rotation step costs one point.
-	                    move.score += (int)(conditionalRd.Filled() - move.rotations);
+	                    move.score += conditionalRd.Filled() - move.rotations;
 	                    move.piece = conditionalRd.Copy();
 						
 						moves.Add(move);
