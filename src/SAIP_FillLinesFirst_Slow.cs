@@ -100,12 +100,12 @@ public class SAIP_FillLinesFirst_Slow : ShapeAIPlayer
 			GC.WaitForPendingFinalizers();
 		}
 		
-		var ssme = step;
+		var currentStep = step;
 		// MainRoutine does not advance by itself. The cursor code below moves step on once every
 		// row is done.
 		if(step != SubStep.MainRoutine)
 			step++;
-		switch(ssme)
+		switch(currentStep)
 		{
 			case SubStep.DataMangling:
 				if(!reroll)
