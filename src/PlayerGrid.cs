@@ -299,43 +299,43 @@ public class PlayerGrid : MonoBehaviour
 
     private void UpdateIsolatedUnits()
     {
-        int x2;
-        int y2;
+        int x;
+        int y;
         Int2 index = new Int2(0, 0);
-        for (x2 = 0; x2 < Size.X; ++x2)
+        for (x = 0; x < Size.X; ++x)
         {
             bool hurt = false;
             bool colInert = false;
-            for (y2 = 0; y2 < Size.Y; ++y2)
+            for (y = 0; y < Size.Y; ++y)
             {
                 // Hurt is reset when a dead tile follows, so only isolated cells after the last
                 // dead tile in the column count.
-                bool isInert = LocalGridData[x2, y2] == -2;
+                bool isInert = LocalGridData[x, y] == -2;
                 if (isInert)
                 {
                     colInert = true;
                     hurt = false;
                 }
-                if (!isInert && IsUnitIsolated(x2, y2))
+                if (!isInert && IsUnitIsolated(x, y))
                 {
                     hurt = true;
-                    index = new Int2(x2, y2);
+                    index = new Int2(x, y);
                 }
             }
             if (hurt)
                 UpdateInertCol(index, hurt: true);
             else if (colInert)
-                UpdateInertCol(new Int2(x2, y2));
+                UpdateInertCol(new Int2(x, y));
             else
-                UpdateInertCol(new Int2(x2, y2), true);
+                UpdateInertCol(new Int2(x, y), true);
         }
-        for (y2 = 0; y2 < Size.Y; ++y2)
+        for (y = 0; y < Size.Y; ++y)
         {
             bool hurt = false;
             bool rowInert = false;
-            for (x2 = 0; x2 < Size.X; ++x2)
+            for (x = 0; x < Size.X; ++x)
             {
-                if (LocalGridData[x2, y2] == -2)
+                if (LocalGridData[x, y] == -2)
                 {
                     rowInert = true;
                     hurt = false;
@@ -343,18 +343,18 @@ public class PlayerGrid : MonoBehaviour
                     // never marked hurt.
                     break;
                 }
-                if (!hurt && IsUnitIsolated(x2, y2))
+                if (!hurt && IsUnitIsolated(x, y))
                 {
                     hurt = true;
-                    index = new Int2(x2, y2);
+                    index = new Int2(x, y);
                 }
             }
             if (hurt)
                 UpdateInertRow(index, hurt: true);
             else if (rowInert)
-                UpdateInertRow(new Int2(x2, y2));
+                UpdateInertRow(new Int2(x, y));
             else
-                UpdateInertRow(new Int2(x2, y2), true);
+                UpdateInertRow(new Int2(x, y), true);
         }
         UpdateInertState();
     }
