@@ -438,14 +438,13 @@ public class PlayerGrid : MonoBehaviour
     {
         if (TrayCount >= 3)
             return;
-        int[,] aintGrid = LocalGridData;
-        int length1 = aintGrid.GetLength(0);
-        int length2 = aintGrid.GetLength(1);
-        for (int index1 = 0; index1 < length1; ++index1)
+        int width = LocalGridData.GetLength(0);
+        int height = LocalGridData.GetLength(1);
+        for (int x = 0; x < width; ++x)
         {
-            for (int index2 = 0; index2 < length2; ++index2)
+            for (int y = 0; y < height; ++y)
             {
-                if (aintGrid[index1, index2] > 0)
+                if (LocalGridData[x, y] > 0)
                 {
                     boardIsClear = false;
                     return;
