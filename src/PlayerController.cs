@@ -281,9 +281,8 @@ public class PlayerController : MonoBehaviour
 	public void PlacePiece()
 	{
 		GGUtils.Log(PlacingCursor.Selection.GetPR().shape.ToString());
-        int pi = PlayerIndex;
-        var play = GameState.Instance.GetBoard(pi);
-		play.Place(PlacingCursor.Selection.GetPR(), PlacingCursor.GetGridPosition().x, PlacingCursor.GetGridPosition().y, true, false);
+        var board = GameState.Instance.GetBoard(PlayerIndex);
+		board.Place(PlacingCursor.Selection.GetPR(), PlacingCursor.GetGridPosition().x, PlacingCursor.GetGridPosition().y, true, false);
 		PlacingCursor.SelectionPlaced();
 	}
 
