@@ -618,8 +618,8 @@ public class TutorialLogic : MonoBehaviour {
 
     void OnDestruction(EventData evt)
     {
-        AttackEvent d = (AttackEvent)evt;
-        if (d.DestroyedCount > 0)
+        AttackEvent attack = (AttackEvent)evt;
+        if (attack.DestroyedCount > 0)
         {
             CompletedDestroy = true;
             UpdateInputHandler();
