@@ -71,9 +71,9 @@ public class AIInput : PausableBehavior
     /// </summary>
     void ResetState(EventData evt)
     {
-        var powerEvent = evt as PlayerEvent;
+        var playerEvent = evt as PlayerEvent;
 
-        if(powerEvent.playerIndex != PlayerIndex)
+        if(playerEvent.playerIndex != PlayerIndex)
         {
             return;
         }
