@@ -292,14 +292,14 @@ public class AIInput : PausableBehavior
             Attack();
             return;
         }
-        FreeCursor targetCursor2;
+        FreeCursor freeCursor;
         switch(Target)
         {
             case State.Attack:
-                targetCursor2 = pData.Controller.AttackCursor;
+                freeCursor = pData.Controller.AttackCursor;
                 break;
             case State.Place:
-                targetCursor2 = pData.Controller.PlacingCursor;
+                freeCursor = pData.Controller.PlacingCursor;
                 break;
             default:
                 // shouldn't get here
@@ -307,8 +307,8 @@ public class AIInput : PausableBehavior
         }
         // The free cursor lives on the XZ plane, so world z is compared with the target's y.
         thisFrameMove = FreeTarget - new Vector2(
-                           targetCursor2.transform.position.x,
-                           targetCursor2.transform.position.z
+                           freeCursor.transform.position.x,
+                           freeCursor.transform.position.z
                        );
         // Stop attempting to place after not being able to move for 1 sec
         if(Target == State.Place && thisFrameMove.magnitude > 0.0f)
