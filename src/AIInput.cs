@@ -442,16 +442,16 @@ public class AIInput : PausableBehavior
 
     public void MoveAttackCursor(Int2 index, bool evenDimensions = false)
     {
-        int playerIndex = 0;
+        int opponentIndex = 0;
         var boardVisual = GameState.Instance.BoardVisual;
         // The attack cursor aims at the other player's board, so index 0 maps to 1 and every other
         // index to 0.
         if(PlayerIndex == 0)
         {
-            playerIndex = 1;
+            opponentIndex = 1;
         }
         FreeTarget = boardVisual.GetTileWorldPosition(
-            playerIndex,
+            opponentIndex,
             index.X,
             index.Y
         );
