@@ -11,8 +11,8 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 	List<RegionData> regions = new List<RegionData>();
 	public RegionData AddRegion(int x, int y)
 	{
-		var l = new List<Vector2>();
-		CheckCell(l, x, y);
+		var cells = new List<Vector2>();
+		CheckCell(cells, x, y);
 		
 		int maxY = y, minY = y;
 		int maxX = x, minX = x;
@@ -20,11 +20,11 @@ public class SAIP_FillRegionsFirst : ShapeAIPlayer
 		
 		Vector2 vec;
 		
-		for(int i = 0; i < l.Count; i++)
+		for(int i = 0; i < cells.Count; i++)
 		{
-			vec = l[i];
+			vec = cells[i];
 			xx = (int)vec.x;
-			yy = (int)l[i].y;
+			yy = (int)cells[i].y;
 			
 			if(yy > maxY) maxY = yy;
 			if(yy < minY) minY = yy;
