@@ -66,12 +66,12 @@ public class Score : MonoBehaviour {
         if(player != PlayerIndex)   { return; }
 
         // Value2 is the index of the tray just set (0 to 2); its board size is 8 minus that.
-        var tray                    = 8 - data.Value2;
+        var traySize                = 8 - data.Value2;
 
         // Tray values below 6 are ignored. Values 6 to 8 become health directly.
-        if(tray < 6)                { return; }
+        if(traySize < 6)            { return; }
 
-        SetHP(tray);
+        SetHP(traySize);
     }
 
     void OnBonus(EventData evt)
