@@ -33,9 +33,9 @@ public class AIProfileConfig : MonoBehaviour {
 	/// event is sent.
 	/// </summary>
 	void LoadFirst(AIDifficulty difficulty) {
-		foreach (var i in Profiles) {
-			if (i.Label == difficulty) {
-				EventData<ShapeAIProfile> data = new EventData<ShapeAIProfile>(i);
+		foreach (var profile in Profiles) {
+			if (profile.Label == difficulty) {
+				EventData<ShapeAIProfile> data = new EventData<ShapeAIProfile>(profile);
 				EventSystem.DispatchEvent(Game.GameSession, GameEvents.AI.LoadProfile, data);
 				break;
 			}
