@@ -115,9 +115,9 @@ public class PlayerManager : MonoBehaviour
   {
     this.SetPlayerControllers(true);
     //initialize them
-    foreach (var i in this.Players) {
-      if (i.Controller != null) {
-        i.Controller.Initialize();
+    foreach (var player in this.Players) {
+      if (player.Controller != null) {
+        player.Controller.Initialize();
       }
     }
   }
@@ -143,11 +143,11 @@ public class PlayerManager : MonoBehaviour
 
   public void SetPlayerControllers(bool enabled)
   {
-    foreach (var i in this.Players)
+    foreach (var player in this.Players)
     {
-      if (i.Controller != null)
+      if (player.Controller != null)
       {
-        i.Controller.enabled = enabled;
+        player.Controller.enabled = enabled;
       }
     }
   }
