@@ -92,7 +92,7 @@ public class PieceSpawner : PausableBehavior
                 if(rep.GetRaw(i,j) != 0)
                 {
                     // Create Block
-                    var block = (GameObject)Instantiate(GamePieceBlockPrefab);
+                    var block = Instantiate(GamePieceBlockPrefab);
                     
                     block.transform.parent = blockHolder.transform;
                     // Row i goes on the x axis and column j on the y axis.
@@ -125,12 +125,12 @@ public class PieceSpawner : PausableBehavior
         }
     }
 
-    public void ItemAvailable(Int2 item)
+    public void ItemAvailable(Int2 index)
     {
-        var item1 = GridLogic.GetItems()[item.X, item.Y];
+        var item = GridLogic.GetItems()[index.X, index.Y];
         float time = Store.BaseSpawnTime;
 
-        SpawnQueue.Add(new PieceRespawn(time, item1));
+        SpawnQueue.Add(new PieceRespawn(time, item));
     }
     
     GameObject DrawItem()
